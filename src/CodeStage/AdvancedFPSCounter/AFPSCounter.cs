@@ -1,0 +1,19 @@
+using CodeStage.AdvancedFPSCounter.Labels;
+using UnityEngine;
+
+namespace CodeStage.AdvancedFPSCounter
+{
+	public enum OperationMode : byte
+	{
+		Disabled,
+		Background,
+		Normal
+	}
+
+	public enum FPSLevel : byte
+	{
+		Normal,
+		Warning,
+		Critical
+	}
+}

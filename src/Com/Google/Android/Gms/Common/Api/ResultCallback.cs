@@ -1,0 +1,11 @@
+using Com.Google.Android.Gms.Common.Api;
+using Com.Google.Android.Gms.Games.Stats;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+        
+    }
+}

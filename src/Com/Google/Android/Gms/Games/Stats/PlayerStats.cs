@@ -1,0 +1,18 @@
+using Com.Google.Android.Gms.Common.Api;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public interface PlayerStats 
+    {
+        float getAverageSessionLength();
+        float getChurnProbability();
+        int getDaysSinceLastPlayed();
+        int getNumberOfPurchases();
+        int getNumberOfSessions();
+        float getSessionPercentile();
+        float getSpendPercentile();
+        float getSpendProbability();
+        float getHighSpenderProbability();
+        float getTotalSpendNext28Days();
+    }
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class DictinaryGenerator
+{
+    private static Level[] _levels;
+    public static bool isReady()
+    {
+        return levels != null;
+    }
+
+    public static Level[] levels
+    {
+        get
+        {
+            return _levels;
+        }
+        set
+        {
+            _levels = value;
+        }
+    }
+
+    public static Dictionary<string, int> find()
+    {
+        if (isReady())
+        {
+            for (int i = 0; i < _levels.Length; ++i)
+            {
+                for (int j = 0; j < _levels[i].fishes.Length; ++j)
+                {
+                    if (!dick.ContainsKey(_levels[i].fishes[j].prefab.name))
+                        dick.Add(_levels[i].fishes[j].prefab.name, i);
+                }
+            }
+        }
+        saveDick();
+        return dick;
+    }
+
+    // записывает словарь в файл
+    private static void saveDick()
+    {
+        string path_tmp = "Assets/My/Resources/MapData.txt";
+        StreamWriter sw_tmp = new StreamWriter(path_tmp, false);
+
+        sw_tmp.WriteLine(dick.Count.ToString());
+
+        foreach (var item in dick)
+        {
+            sw_tmp.WriteLine(item.Key);
+            sw_tmp.WriteLine(item.Value);
+        }
+
+        sw_tmp.Close();
+    }
+
+    private static Dictionary<string, int> dick = new Dictionary<string, int>();
+
+    public static void print()
+    {
+        if (levels.Length == 0)
+        {
+            Debug.Log("dictinary print error");
+        }
+        else
+        {
+            Debug.Log("------s------");
+            foreach (var item in dick)
+            {
+                Debug.Log(item.Key + ": " + item.Value);
+            }
+            Debug.Log("------f------");
+        }
+    }
+}

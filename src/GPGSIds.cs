@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public static class GPGSIds {
+    public const string event_test = "YOUR_EVENT_ID";
+}

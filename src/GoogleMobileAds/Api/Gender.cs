@@ -1,0 +1,11 @@
+using GoogleMobileAds.Common;
+
+namespace GoogleMobileAds.Api
+{
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female
+    }
+}

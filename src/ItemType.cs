@@ -1,0 +1,7 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+public enum ItemType {
+    Fish,
+    Other,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum OpenStatus {
+    OpenFirst,
+    Open,
+    Close,
+    Presented
+}
