@@ -1,6 +1,9 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
+/// <summary>
+/// The numeric values are written to disk; changing them breaks saved files.
+/// </summary>
 public enum ItemType {
     Fish,
     Other,

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// The numeric values are written to disk; changing them breaks saved files.
+/// </summary>
 public enum OpenStatus {
     OpenFirst,
     Open,

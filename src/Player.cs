@@ -296,7 +296,7 @@ public class Player : MonoBehaviour {
     /// The null check appears twice; the fish is sent off sideways at speed 10 away from the side
     /// it faces, then deleted off screen.
     /// </summary>
-    public void zaglotGoodEnd(GameObject fish, bool isWillEnableFishColl = true, bool isWillBigger = true) {
+    public void zaglotGoodEnd(GameObject fish = null, bool isWillEnableFishColl = true, bool isWillBigger = true) {
         isZaglotActiveNow = false;
         if (fish == null) {
             fish = lastZaglotFish.gameObject;

@@ -5,12 +5,6 @@ using System.IO;
 using System.Linq;
 using DG.Tweening;
 
-/// <summary>
-/// The numeric values are written to disk; changing them breaks saved files.
-/// </summary>
-public enum OpenStatus { Open = 0, Close = 1, Presented = 2 }
-public enum ItemType { Fish = 0, Other = 1 }
-
 public class ItemState
 {
     public ItemState(string ID, OpenStatus MainStatus, OpenStatus MapStatus, ItemType Type)
