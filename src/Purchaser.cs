@@ -127,6 +127,7 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 
     public void OnPurchaseFailed(Product i, PurchaseFailureReason p) {
         Debug.Log("OnPurchaseFailed");
+        DataController.instance.purchaseFail(i, p);
     }
 
     public void OnPurchaseClicked(string productId) {

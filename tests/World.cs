@@ -29,6 +29,19 @@ public abstract class World
         UnityEngine.Random.InitState(1);
     }
 
+    protected static string DataDir => dataDir;
+
+    /// <summary>The game as the program starts it, played until the Menu is in.</summary>
+    protected GameHost Start()
+    {
+        var host = new GameHost(dataDir);
+        host.Run("wait 4");
+        return host;
+    }
+
+    protected static GameObject At(string path) => GameObject.Find(path);
+    protected static string TextAt(string path) => At(path).GetComponent<UnityEngine.UI.Text>().text;
+
     protected static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 }

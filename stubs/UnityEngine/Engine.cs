@@ -66,15 +66,21 @@ namespace UnityStub
         /// <summary>Forgets every object, scene, resource and clock: a fresh player.</summary>
         public static void Reset()
         {
-            foreach (var go in objects) go.destroyed = true;
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); physics.Clear(); coroutines.Clear();
             pendingDestroy.Clear(); delayedDestroy.Clear(); scenes.Clear(); resources.Clear(); pendingAsync.Clear();
             log.Clear();
+            Logged = null;
             pendingLoad = null;
             time = unscaledTime = fixedTime = 0; timeScale = 1f; frameCount = 0;
             activeScene = ""; activeSceneIndex = -1;
             Physics2D.Reset();
             Input.Reset();
+            PlayerPrefs.Forget();
         }
 
         // ---------- objects ----------

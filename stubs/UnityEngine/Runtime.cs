@@ -155,6 +155,8 @@ namespace UnityEngine
 
         static string Get(string key, char type) => Prefs.TryGetValue(key, out var v) && v.type == type ? v.value : null;
 
+        internal static void Forget() => prefs = null;
+
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -287,11 +289,14 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
+        public bool playOnAwake = true;
+        [NonSerialized] bool stopped;
+        /// <summary>A clip sounds while the source is enabled, as when playOnAwake restarts it.</summary>
+        public bool isPlaying => enabled && clip != null && !stopped;
         /// <summary>The last one-shot clip, for the host's show.</summary>
         public AudioClip lastOneShot { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { stopped = false; }
+        public void Stop() { stopped = true; }
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (enabled) lastOneShot = c; }
     }

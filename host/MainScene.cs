@@ -1,0 +1,7 @@
+public static class MainScene
+{
+    public static void Build()
+    {
+        Ui.Camera();
+    }
+}

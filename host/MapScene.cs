@@ -1,0 +1,7 @@
+public static class MapScene
+{
+    public static void Build()
+    {
+        Ui.Camera();
+    }
+}
