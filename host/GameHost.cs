@@ -129,7 +129,7 @@ public class GameHost
         foreach (var c in t.gameObject.GetComponents<Component>())
             switch (c)
             {
-                case Text x: sb.Append($" \"{x.text}\"" + (x.color.a < 1 ? $" alpha {x.color.a:0.##}" : "")); break;
+                case Text x when x.enabled: sb.Append($" \"{x.text}\"" + (x.color.a < 1 ? $" alpha {x.color.a:0.##}" : "")); break;
                 case Image x:
                     if (x.sprite != null) sb.Append(" sprite " + x.sprite.name);
                     if (x.fillAmount < 1) sb.Append($" fill {x.fillAmount:0.##}");

@@ -26,3 +26,27 @@ public class DifficultyTests : World
         Assert.Equal(0f, d.getProbability(15));
     }
 }
+
+public class ItemInfoTests : World
+{
+    [Fact]
+    public void SavesOneLineAnEntryLoadsItBackAndBrowsesWithinBothEnds()
+    {
+        ItemInfo.addItem("Koluch_01", OpenStatus.OpenFirst, OpenStatus.Close, ItemType.Fish);
+        ItemInfo.addItem("Heart", OpenStatus.Open, OpenStatus.Presented, ItemType.Other);
+        Assert.Equal(new[] { "Koluch_01 0 2 0", "Heart 1 3 1" }, System.IO.File.ReadAllLines(System.IO.Path.Combine(DataDir, "info.txt")));
+
+        typeof(ItemInfo).GetField("isload", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+        ItemInfo.load();
+        Assert.Equal(OpenStatus.Presented, ItemInfo.getName("Heart").mapStatus);
+        Assert.Equal(ItemType.Other, ItemInfo.getName("Heart").type);
+
+        Assert.Equal("Koluch_01", ItemInfo.getFirst().id);
+        Assert.Equal("Koluch_01", ItemInfo.getPrev().id);
+        Assert.False(ItemInfo.isPrev());
+        Assert.Equal("Heart", ItemInfo.getNext().id);
+        Assert.Equal("Heart", ItemInfo.getNext().id);
+        Assert.False(ItemInfo.isNext());
+        Assert.True(ItemInfo.isPrev());
+    }
+}

@@ -61,7 +61,8 @@ namespace I2.Loc
 
         public static string GetTermTranslation(string Term, bool FixForRTL, int maxLineLengthForRTL)
         {
-            int column = Array.IndexOf(languages ?? new string[0], CurrentLanguage);
+            Load();
+            int column = Array.IndexOf(languages, CurrentLanguage);
             return Term != null && terms.TryGetValue(Term, out var row) && column >= 0 && column < row.Length ? row[column] : null;
         }
     }
