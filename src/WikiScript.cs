@@ -261,7 +261,7 @@ public static class ItemInfo
     {
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].mainStatus == OpenStatus.Open)
+            if (list[i].mainStatus == OpenStatus.OpenFirst)
             {
                 currentItem = i;
                 return list[i];
@@ -274,7 +274,7 @@ public static class ItemInfo
     {
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].mainStatus == OpenStatus.Open)
+            if (list[i].mainStatus == OpenStatus.OpenFirst)
             {
                 return true;
             }
