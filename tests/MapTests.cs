@@ -9,23 +9,6 @@ public class MapTests : World
 {
     const string Content = "Canvas/Scroll/Content/";
 
-    GameHost ToMap()
-    {
-        var host = Start();
-        host.Run("click CanvasLogo/Play");
-        host.Run("wait 3");
-        Assert.Equal("Map", Engine.activeScene);
-        return host;
-    }
-
-    static void Saved(int progress, int bossesOpened = 0, int bossesKilled = 0)
-    {
-        Saver.version = "1.0";
-        Saver.progressCount = progress;
-        Saver.bossCountOpened = bossesOpened;
-        Saver.bossCountKilled = bossesKilled;
-    }
-
     static bool Enabled(string path) => At(path).GetComponent<Button>().enabled;
 
     [Fact]

@@ -39,6 +39,34 @@ public abstract class World
         return host;
     }
 
+    protected GameHost ToMap()
+    {
+        var host = Start();
+        host.Run("click CanvasLogo/Play");
+        host.Run("wait 3");
+        Assert.Equal("Map", Engine.activeScene);
+        return host;
+    }
+
+    /// <summary>Saves as a player who has come this far.</summary>
+    protected static void Saved(int progress, int bossesOpened = 0, int bossesKilled = 0)
+    {
+        Saver.version = "1.0";
+        Saver.progressCount = progress;
+        Saver.bossCountOpened = bossesOpened;
+        Saver.bossCountKilled = bossesKilled;
+    }
+
+    /// <summary>From the map into level l (or boss l), as a person taps it.</summary>
+    protected GameHost ToLevel(int level, bool boss = false)
+    {
+        var host = ToMap();
+        host.Run("click Canvas/Scroll/Content/" + (boss ? $"Level{level}/Boss/BossImage" : $"Level{level / 4}/Slot{level % 4}"));
+        host.Run("wait 3");
+        Assert.Equal("MainScene", Engine.activeScene);
+        return host;
+    }
+
     protected static GameObject At(string path) => GameObject.Find(path);
     protected static string TextAt(string path) => At(path).GetComponent<UnityEngine.UI.Text>().text;
 

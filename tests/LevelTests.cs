@@ -1,0 +1,167 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStub;
+using Xunit;
+
+public class LevelTests : World
+{
+    static Player Worm => At("NewPlayer").GetComponent<Player>();
+    static float Energy => At("Canvas/Panel/EnergyBar").GetComponent<Image>().fillAmount;
+
+    /// <summary>A fish of the level table swims in onto the worm (or next to it).</summary>
+    static GameObject FishAt(string name, float dx = 0, float dy = 0)
+    {
+        var levels = (Level[])typeof(LevelMeneger).GetField("levels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .GetValue(At("LevelMeneger").GetComponent<LevelMeneger>());
+        var prefab = levels[63].fishes.First(f => f.prefab.name == name).prefab;
+        var fish = Object.Instantiate(prefab, At("EnemyGeneration").transform);
+        var worm = At("NewPlayer").transform.position;
+        fish.transform.position = new Vector3(worm.x + dx, worm.y + dy, 0);
+        return fish;
+    }
+
+    [Fact]
+    public void J11_StartPanelThenFishJumpsAndEnergy()
+    {
+        Saved(5);
+        var host = ToLevel(5);
+        Assert.NotNull(At("Canvas/StartPanel/BoostImage"));
+        float fill = At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount;
+        host.Run("wait 1");
+        Assert.Equal(fill, At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount);
+        host.Run("click Canvas/StartPanel/Play");
+        host.Run("wait 6");
+        var names = At("EnemyGeneration").transform.Cast<Transform>().Select(t => t.name).ToList();
+        Assert.NotEmpty(names);
+        Assert.All(names, n => Assert.Contains(n, new[] { "Koluch01(Clone)", "Zaglot01(Clone)", "TravmE(Clone)", "TravmT(Clone)" }));
+        Assert.True(At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount < fill - 0.1f);
+        var before = Worm.transform.position;
+        host.Run("tap 5 4");
+        Assert.Equal(0.8f, Energy, 2);
+        host.Run("wait 0.3");
+        Assert.True(Worm.transform.position.x > before.x + 0.5f);
+        host.Run("wait 2");
+        Assert.True(Energy > 0.95f);
+    }
+
+    [Fact]
+    public void J11_CoinDropWinX2PauseAndMap()
+    {
+        Saved(5);
+        ItemInfo.addItem("Travm_T", OpenStatus.OpenFirst, OpenStatus.Close, ItemType.Fish);
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        Worm.isGodMode = true;
+        host.Run("click Canvas/Panel/Pause");
+        Assert.Equal(0f, Time.timeScale);
+        host.Run("click Canvas/PanelPause/Resume");
+        Assert.Equal(1f, Time.timeScale);
+        GameObject drop = null;
+        for (int i = 0; i < 30 && drop == null; i++) { host.Run("wait 1"); drop = At("LevelMeneger/6(Clone)"); }
+        drop.transform.position = Worm.transform.position + new Vector3(0, 2, 0);
+        host.Run("wait 3");
+        Assert.Equal(1020, Saver.money);
+        host.Run("click Canvas/Panel/FinishLevel");
+        host.Run("wait 10");
+        Assert.Equal("Level complete!", TextAt("Canvas/PanelPause/Title"));
+        Assert.Equal("150", TextAt("Canvas/PanelPause/LevelCoins"));
+        Assert.Equal((1120, 6), (Saver.money, Saver.progressCount));
+        Assert.Equal(OpenStatus.OpenFirst, ItemInfo.getName("Travm_T").mapStatus);
+        host.Run("click Canvas/PanelPause/X2");
+        host.Run("wait 3");
+        Assert.Equal(1270, Saver.money);
+        Assert.False(At("Canvas/PanelPause/X2").GetComponent<Button>().interactable);
+        host.Run("click Canvas/PanelPause/Map");
+        host.Run("wait 3");
+        Assert.Equal("Map", Engine.activeScene);
+    }
+
+    [Fact]
+    public void WinPaysLevelMoneyAndProgressOnlyTheFirstTimeAndEveryFourthOpensABoss()
+    {
+        Saved(3);
+        var host = ToLevel(3);
+        host.Run("click Canvas/StartPanel/Play");
+        host.Run("click Canvas/Panel/FinishLevel");
+        host.Run("wait 10");
+        Assert.Equal((1080, 4, 1), (Saver.money, Saver.progressCount, Saver.bossCountOpened));
+        Engine.Reset();
+        var again = ToLevel(2);
+        again.Run("click Canvas/StartPanel/Play");
+        again.Run("click Canvas/Panel/FinishLevel");
+        again.Run("wait 10");
+        Assert.Equal("30", TextAt("Canvas/PanelPause/LevelCoins"));
+        Assert.Equal((1080, 4, 1), (Saver.money, Saver.progressCount, Saver.bossCountOpened));
+    }
+
+    [Fact]
+    public void J12_SpinyFishCarriesTheWormOffThenReviveWithHealth()
+    {
+        Saved(5);
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        FishAt("Koluch01").GetComponent<Rigidbody2D>().velocity = new Vector2(3, 0);
+        host.Run("wait 6");
+        Assert.Null(At("NewPlayer"));
+        Assert.Equal(0.8f, Saver.hearts, 4);
+        Assert.Equal("Oh no!", TextAt("Canvas/PanelPause/Died"));
+        Assert.NotNull(At("Canvas/PanelPause/HealthHint"));
+        host.Run("click Canvas/PanelPause/Revive");
+        Assert.NotNull(At("NewPlayer/Cage"));
+        Assert.Equal((1, 1f), (Saver.health, Time.timeScale));
+    }
+
+    [Fact]
+    public void RepeatNeedsMoreThanAQuarterHeartElseTheHealthPanelAdOrItemRepeats()
+    {
+        Saved(5);
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        Worm.isGodMode = true;
+        host.Run("click Canvas/Panel/Pause");
+        host.Run("click Canvas/PanelPause/Repeat");
+        host.Run("wait 0.1");
+        Assert.Equal(0.8f, Saver.hearts, 4);
+        Assert.Null(At("Canvas/StartPanel"));
+        for (int i = 0; i < 3; i++) Saver.decHearts();
+        host.Run("click Canvas/Panel/Pause");
+        host.Run("click Canvas/PanelPause/Repeat");
+        Assert.NotNull(At("Canvas/HealthPanel"));
+        host.Run("wait 1");
+        host.Run("click Canvas/HealthPanel/WatchAd");
+        host.Run("wait 0.1");
+        Assert.Equal(0.2f, Saver.hearts, 4);
+        Saver.health = 0;
+        host.Run("click Canvas/Panel/Pause");
+        host.Run("click Canvas/PanelPause/Repeat");
+        host.Run("click Canvas/HealthPanel/UseHealth");
+        Assert.NotNull(At("Canvas/BuyHealth"));
+    }
+
+    [Theory]
+    [InlineData("TravmE", Player.Effect.Shock)]
+    [InlineData("TravmT", Player.Effect.Toxin)]
+    [InlineData("TravmI", Player.Effect.Ice)]
+    [InlineData("TravmF", Player.Effect.Fire)]
+    public void J13_InjuryLocksJumpsAndBoostsForAGrowingTime(string fish, Player.Effect effect)
+    {
+        Saved(20, 5, 5);
+        Saver.steroid = 1;
+        var host = ToLevel(20);
+        host.Run("click Canvas/StartPanel/Play");
+        FishAt(fish);
+        host.Run("wait 0.1");
+        Assert.Equal(effect, Worm.currentAnim);
+        Assert.NotNull(At("NewPlayer/" + effect));
+        host.Run("tap 5 4");
+        Assert.True(Energy > 0.99f);
+        Assert.Equal(Grey, At("Canvas/Boosts/Steroid/Icon").GetComponent<Image>().color);
+        host.Run("wait 2.6");
+        Assert.Equal(Player.Effect.Defold, Worm.currentAnim);
+        Assert.Equal(2.6f, At("UIManagerMainScene").GetComponent<UIManagerScript>().shockTime, 4);
+    }
+
+    static readonly Color Grey = new Color(0.4f, 0.4f, 0.4f, 1);
+}
