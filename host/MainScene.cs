@@ -59,7 +59,9 @@ public static class MainScene
 
         // The worm on its rope.
         var (cordGo, cord) = Make<CreateCord>("Cord");
+        // Mirrored on y, so CreateCord lays its links downwards from the anchor towards the worm.
         cordGo.transform.localPosition = new Vector3(0, 6, 0);
+        cordGo.transform.localScale = new Vector3(1, -1, 1);
         cordGo.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         GameObject joint, worm;
         using (Engine.Assets()) { joint = JointPrefab(); worm = WormPrefab(); }
@@ -251,7 +253,7 @@ public static class MainScene
     /// <summary>The worm: Player, body capsule, a larger near-miss trigger, effects in Player.Effect order and the cage.</summary>
     static GameObject WormPrefab()
     {
-        var w = Ui.Thing("Worm");
+        var w = Ui.Thing("Worm", null, 0, 7);
         w.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
         var body = w.Add<Rigidbody2D>();
         body.drag = 1.5f;

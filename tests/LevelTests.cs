@@ -10,8 +10,11 @@ public class LevelTests : World
     static Player Worm => At("NewPlayer").GetComponent<Player>();
     static float Energy => At("Canvas/Panel/EnergyBar").GetComponent<Image>().fillAmount;
 
-    /// <summary>A fish of the level table swims in onto the worm (or next to it).</summary>
-    static GameObject FishAt(string name, float dx = 0, float dy = 0)
+    /// <summary>
+    /// A fish of the level table swims in at speed vx onto the worm (or dx, dy beside it), facing
+    /// its way as EnemyGeneration turns it: a negative x scale swims right.
+    /// </summary>
+    static GameObject FishAt(string name, float vx = 0, float dx = 0, float dy = 0)
     {
         var levels = (Level[])typeof(LevelMeneger).GetField("levels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             .GetValue(At("LevelMeneger").GetComponent<LevelMeneger>());
@@ -19,6 +22,8 @@ public class LevelTests : World
         var fish = Object.Instantiate(prefab, At("EnemyGeneration").transform);
         var worm = At("NewPlayer").transform.position;
         fish.transform.position = new Vector3(worm.x + dx, worm.y + dy, 0);
+        fish.transform.localScale = new Vector3(vx > 0 ? -1 : 1, 1, 1);
+        fish.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, 0);
         return fish;
     }
 
@@ -102,7 +107,7 @@ public class LevelTests : World
         Saved(5);
         var host = ToLevel(5);
         host.Run("click Canvas/StartPanel/Play");
-        FishAt("Koluch01").GetComponent<Rigidbody2D>().velocity = new Vector2(3, 0);
+        FishAt("Koluch01", 3);
         host.Run("wait 6");
         Assert.Null(At("NewPlayer"));
         Assert.Equal(0.8f, Saver.hearts, 4);
@@ -161,6 +166,156 @@ public class LevelTests : World
         host.Run("wait 2.6");
         Assert.Equal(Player.Effect.Defold, Worm.currentAnim);
         Assert.Equal(2.6f, At("UIManagerMainScene").GetComponent<UIManagerScript>().shockTime, 4);
+    }
+
+    [Fact]
+    public void J13_SwallowFreedByEnoughTapsAndCarriedOffWithTooFew()
+    {
+        Saved(5);
+        Saver.isTutorEnd = 2;
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        FishAt("Zaglot01", -3);
+        host.Run("wait 1.5");
+        Assert.True(Worm.isZaglotActiveNow);
+        Assert.NotNull(At("Canvas/ZaglotCircle"));
+        for (int i = 0; i < 10; i++) host.Run("click Canvas/ZaglotCircle");
+        Assert.Null(At("Canvas/ZaglotCircle"));
+        host.Run("wait 5");
+        Assert.False(Worm.isZaglotActiveNow);
+
+        FishAt("Zaglot01", 3);
+        host.Run("wait 1.5");
+        for (int i = 0; i < 5; i++) host.Run("click Canvas/ZaglotCircle");
+        host.Run("wait 6");
+        Assert.Null(At("NewPlayer"));
+        Assert.NotNull(At("Canvas/PanelPause/Died"));
+    }
+
+    [Fact]
+    public void J13_FirstSwallowShowsTheTapHintAndANearMissIsPraised()
+    {
+        Saved(5);
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        FishAt("Koluch01", 4, 1.1f);
+        host.Run("wait 0.8");
+        Assert.Contains(TextAt("Canvas/Awesome"), new[] { "Awesome!", "Close one!", "Nice dodge!", "Lucky worm!" });
+        host.Run("wait 2");
+
+        FishAt("Zaglot01", -3);
+        host.Run("wait 1.5");
+        Assert.NotNull(At("Canvas/ZaglotTapText"));
+        Assert.Equal(0f, Time.timeScale);
+        for (int i = 0; i < 10; i++) host.Run("click Canvas/ZaglotCircle");
+        Assert.Null(At("Canvas/ZaglotTapText"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void J14_DynamiteDraggedOntoFishKillsThemAndPays()
+    {
+        Saved(5);
+        Saver.babah = 1;
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        Worm.isGodMode = true;
+        var a = FishAt("Koluch01", 0, 3, 3);
+        var b = FishAt("TravmE", 0, 3.5f, 3.5f);
+        host.Run("press Canvas/Boosts/Dynamite");
+        host.Run("wait 0.2");
+        var at = a.transform.position;
+        host.Run($"release {at.x} {at.y}");
+        host.Run("wait 2");
+        Assert.True(a == null && b == null);
+        Assert.Equal((0, 1120), (Saver.babah, Saver.money));
+    }
+
+    [Fact]
+    public void DynamitePaysThirtyTimesKillsSquaredUpTo150()
+    {
+        Saved(5);
+        Saver.babah = 2;
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        Worm.isGodMode = true;
+        var fish = new[] { FishAt("Koluch01", 0, 3, 3), FishAt("Koluch01", 0, 3.3f, 3), FishAt("Koluch02", 0, 3, 3.3f) };
+        host.Run("press Canvas/Boosts/Dynamite");
+        host.Run("release " + fish[0].transform.position.x + " " + fish[0].transform.position.y);
+        host.Run("wait 2");
+        Assert.Equal(1150, Saver.money);
+        var one = FishAt("Koluch01", 0, -3, 3);
+        host.Run("press Canvas/Boosts/Dynamite");
+        host.Run("release " + one.transform.position.x + " " + one.transform.position.y);
+        host.Run("wait 2");
+        Assert.Equal(1180, Saver.money);
+    }
+
+    [Fact]
+    public void J14_SteroidMakesJumpsFreeAndLocksTheOtherButtons()
+    {
+        Saved(13, 3, 3);
+        Saver.steroid = 1;
+        Saver.godeMode = 1;
+        var host = ToLevel(13);
+        host.Run("click Canvas/StartPanel/Play");
+        host.Run("click Canvas/Boosts/Steroid");
+        Assert.Equal(0, Saver.steroid);
+        Assert.Equal(Grey, At("Canvas/Boosts/Cage/Icon").GetComponent<Image>().color);
+        host.Run("click Canvas/Boosts/Cage");
+        Assert.Equal(1, Saver.godeMode);
+        host.Run("tap 5 4");
+        Assert.True(Energy > 0.99f);
+        host.Run("wait 4.5");
+        Assert.Equal(Color.white, At("Canvas/Boosts/Cage/Icon").GetComponent<Image>().color);
+        host.Run("tap 5 4");
+        Assert.Equal(0.8f, Energy, 2);
+    }
+
+    [Fact]
+    public void J14_CageMakesTheWormUntouchable()
+    {
+        Saved(13, 3, 3);
+        Saver.godeMode = 1;
+        var host = ToLevel(13);
+        host.Run("click Canvas/StartPanel/Play");
+        host.Run("click Canvas/Boosts/Cage");
+        Assert.NotNull(At("NewPlayer/Cage"));
+        FishAt("Koluch01", 3);
+        host.Run("wait 2");
+        Assert.NotNull(At("NewPlayer"));
+        Assert.Equal(1f, Saver.hearts);
+    }
+
+    [Fact]
+    public void J14_NetDropsCatchesFishAndLiftsThemAway()
+    {
+        Saved(17, 4, 4);
+        Saver.net = 1;
+        var host = ToLevel(17);
+        host.Run("click Canvas/StartPanel/Play");
+        Worm.isGodMode = true;
+        host.Run("click Canvas/Boosts/Net");
+        var net = At("FishNet(Clone)");
+        var fish = FishAt("TravmT");
+        fish.transform.position = new Vector3(net.transform.position.x, 0, 0);
+        host.Run("wait 1.2");
+        Assert.Equal(("Respawn", net.transform), (fish.tag, fish.transform.parent));
+        host.Run("wait 6");
+        Assert.True(net == null && fish == null);
+    }
+
+    [Fact]
+    public void J14_PepperSpeedsUpEnergyAndAnEmptyBoostIsLocked()
+    {
+        Saved(5);
+        Saver.heinz = 1;
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Play");
+        Assert.Equal(Grey, At("Canvas/Boosts/Dynamite/Icon").GetComponent<Image>().color);
+        host.Run("click Canvas/Boosts/Pepper");
+        Assert.Equal(0.3f, (float)Worm.energyInc, 4);
+        Assert.Equal(Player.Effect.Heinz, Worm.currentAnim);
     }
 
     static readonly Color Grey = new Color(0.4f, 0.4f, 0.4f, 1);
