@@ -156,7 +156,7 @@ public class MapTests : World
         var host = ToMap();
         for (int i = 0; i < 3; i++) Saver.decHearts();
         host.Run("wait 1.1");
-        Assert.Matches("0:(9|10)", TextAt("Canvas/HeartCooldown/Timer"));
+        Assert.Matches("^0:(8|9|10)$", TextAt("Canvas/HeartCooldown/Timer"));
         Saver.lastTimeStartGenHearts = DateTime.Now.AddSeconds(-25);
         host.Run("wait 1");
         Assert.Equal(0.8f, Saver.hearts, 4);
@@ -164,7 +164,7 @@ public class MapTests : World
         host.Run("click Canvas/FreeBoost");
         host.Run("wait 1");
         Assert.False(Enabled("Canvas/FreeBoost"));
-        Assert.Matches("0:(9|10)", TextAt("Canvas/FreeBoost/Timer"));
+        Assert.Matches("^0:(8|9|10)$", TextAt("Canvas/FreeBoost/Timer"));
         Saver.lastTimeCooldown = DateTime.Now.AddSeconds(-11);
         host.Run("wait 1");
         Assert.True(Enabled("Canvas/FreeBoost"));

@@ -27,6 +27,8 @@ public abstract class World
         Saver.activeMenuCanvas = 0;
         Saver.activeMainPanel = 0;
         UnityEngine.Random.InitState(1);
+        // Saves written before any scene is in go through a DataController, as in the game.
+        new GameObject("Saves").AddComponent<DataController>();
     }
 
     protected static string DataDir => dataDir;
