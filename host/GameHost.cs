@@ -22,6 +22,7 @@ public class GameHost
         Application.persistentDataPath = Path.GetFullPath(dataDir);
         Engine.Logged += line => output.AppendLine(line);
         Prefabs.Register();
+        Bosses.Register();
         Engine.AddScene("Preloader", PreloaderScene.Build);
         Engine.AddScene("Menu", MenuScene.Build);
         Engine.AddScene("Map", MapScene.Build);

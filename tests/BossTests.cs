@@ -1,0 +1,76 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStub;
+using Xunit;
+
+public class BossTests : World
+{
+    [Fact]
+    public void J15_BossPlaysItsMusicAndTitleSweepsAndSurvivingWins()
+    {
+        Saved(4, 1, 0);
+        var host = ToLevel(0, true);
+        Assert.Equal(SoundManager.instance.defoldBoss, SoundManager.instance.musicSource.clip);
+        host.Run("click Canvas/StartPanel/Play");
+        host.Run("wait 1");
+        Assert.NotNull(At("Canvas/BossTitle"));
+        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        var body = At("Boss0/Body").transform;
+        var before = body.position;
+        host.Run("wait 2");
+        Assert.NotEqual(before, body.position);
+        host.Run("click Canvas/Panel/FinishLevel");
+        host.Run("wait 5");
+        Assert.Equal("330", TextAt("Canvas/PanelPause/LevelCoins"));
+        Assert.Equal((1, 1300), (Saver.bossCountKilled, Saver.money));
+        host.Run("click Canvas/PanelPause/Map");
+        host.Run("wait 3");
+        Assert.True(At("Canvas/Scroll/Content/Level1/Slot0").GetComponent<Button>().enabled);
+    }
+
+    [Fact]
+    public void OnlyTheNewestOpenedBossCountsAndPays()
+    {
+        Saved(8, 2, 2);
+        var host = ToLevel(0, true);
+        host.Run("click Canvas/StartPanel/Play");
+        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        host.Run("click Canvas/Panel/FinishLevel");
+        host.Run("wait 5");
+        Assert.Equal("30", TextAt("Canvas/PanelPause/LevelCoins"));
+        Assert.Equal((2, 1000), (Saver.bossCountKilled, Saver.money));
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    public void EachBossKillsThroughItsOwnDiePath(int boss)
+    {
+        Saved(64, 16, 16);
+        var host = ToLevel(boss, true);
+        host.Run("click Canvas/StartPanel/Play");
+        var worm = At("NewPlayer").transform;
+        var killer = Killer(At("Boss" + boss).transform);
+        var body = killer.GetComponent<Rigidbody2D>();
+        if (boss == 0 || boss == 1 || boss == 5)
+            for (int i = 0; i < 40 && body.velocity == Vector2.zero; i++) host.Run("wait 0.25");
+        killer.transform.position = worm.position + new Vector3(0.9f, 0, 0);
+        for (int i = 0; i < 60 && At("NewPlayer") != null; i++) host.Run("wait 0.25");
+        Assert.Null(At("NewPlayer"));
+        host.Run("wait 2.5");
+        Assert.NotNull(At("Canvas/PanelPause/BossWon"));
+    }
+
+    static Transform Killer(Transform t)
+    {
+        if (t.CompareTag("Boss")) return t;
+        foreach (Transform child in t)
+            if (Killer(child) is Transform found) return found;
+        return null;
+    }
+}
