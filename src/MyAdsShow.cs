@@ -35,6 +35,8 @@ public class MyAdsShow : MonoBehaviour {
     void OnEnable() {
         button = gameObject.GetComponent<Button>();
 
+        // Each activation registers the reward again, so the one from an earlier activation goes.
+        button.onClick.RemoveAllListeners();
         button.onClick.AddListener(() => {
             MyAdsManager.instance.ShowRewardedAd(rewardedEvent, getStringType(adsType));
         });
