@@ -75,6 +75,8 @@ public class MapTests : World
         var host = ToMap();
         for (int i = 0; i < 5; i++) Saver.decHearts();
         host.Run("click " + Content + "Level0/Slot0");
+        host.Run("click Canvas/HealthPanel/Close");
+        host.Run("click " + Content + "Level0/Slot0");
         host.Run("wait 1");
         Assert.Contains("Ad shown: rewardedVideo", host.Run("click Canvas/HealthPanel/WatchAd"));
         Assert.Equal(0.2f, Saver.hearts, 4);
