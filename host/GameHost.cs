@@ -138,9 +138,13 @@ public class GameHost
                     break;
                 case Button x: sb.Append(!x.enabled ? " [button disabled]" : !x.interactable ? " [button not interactable]" : " [button]"); break;
                 case Slider x: sb.Append($" [slider {x.value:0.##}]"); break;
-                case AudioSource x: sb.Append($" [{(x.clip != null ? x.clip.name : "no clip")}{(x.isPlaying ? " playing" : " silent")}, volume {x.volume:0.##}]"); break;
+                case AudioSource x:
+                    sb.Append($" [{(x.clip != null ? x.clip.name : "no clip")}{(x.isPlaying ? " playing" : " silent")}{(x.enabled ? "" : ", off")}, volume {x.volume:0.##}");
+                    sb.Append((x.lastOneShot != null ? ", last effect " + x.lastOneShot.name : "") + "]");
+                    break;
             }
-        if (!(t is RectTransform)) sb.Append($" at ({t.position.x:0.##}, {t.position.y:0.##})");
+        if (t is RectTransform rt) { if (rt.anchoredPosition != Vector2.zero) sb.Append($" @ ({rt.anchoredPosition.x:0.##}, {rt.anchoredPosition.y:0.##})"); }
+        else sb.Append($" at ({t.position.x:0.##}, {t.position.y:0.##})");
         output.AppendLine(sb.ToString());
         foreach (Transform child in t) Show(child, depth + 1);
     }
