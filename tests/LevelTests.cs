@@ -52,6 +52,17 @@ public class LevelTests : World
     }
 
     [Fact]
+    public void ClosingTheStartPanelGoesBackToARunningMapWithoutTakingAHeart()
+    {
+        Saved(5);
+        var host = ToLevel(5);
+        host.Run("click Canvas/StartPanel/Close");
+        host.Run("wait 3");
+        Assert.Equal(("Map", 1f), (Engine.activeScene, Time.timeScale));
+        Assert.Equal(1f, Saver.hearts);
+    }
+
+    [Fact]
     public void J11_CoinDropWinX2PauseAndMap()
     {
         Saved(5);
