@@ -177,7 +177,7 @@ public static class MainScene
             Ui.Button("Resume", r, ui.swapPause), Ui.Button("Map", r, ui.loadMap), Ui.Button("X2", r, ui.x2Money),
             Ui.Button("Repeat", r, ui.repeatLevel), Ui.Button("Revive", r, data.useHealthResp)
         };
-        var pauseTexts = new[] { Ui.Label("Complete", r, "", false).gameObject, Ui.Label("Died", r, "Oh no!", false).gameObject, Ui.Label("Paused", r, "Pause", false).gameObject };
+        var pauseTexts = new[] { Ui.Label("Complete", r, "Well done!", false).gameObject, Ui.Label("Died", r, "Oh no!", false).gameObject, Ui.Label("Paused", r, "Pause", false).gameObject };
         var moneyText = Ui.Label("LevelCoins", r);
         var offImages = new GameObject[3];
         string[] toggles = { "Effects", "Music", "Vibration" };
