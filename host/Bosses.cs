@@ -46,7 +46,9 @@ public static class Bosses
     static GameObject Horizontal(bool shooting)
     {
         var root = Ui.Thing(shooting ? "BossShooter" : "BossHorizontal");
+        // Waits beyond the right edge until its first sweep places it.
         var body = Body("Body", root.transform);
+        body.transform.localPosition = new Vector3(20, 0, 0);
         var eyes = Eyes(body.transform, false);
         root.Add<HorizontalBoss>().Set(("speed", 6f), ("eye0", eyes[0]), ("eye1", eyes[1]), ("delayBeforeAtack", 1f),
             ("delayBeforeAtackInc", 0.1f), ("distUpDown", 1f), ("speedUpDown", 2f));
@@ -116,6 +118,7 @@ public static class Bosses
     static GameObject PingPong()
     {
         var root = Body("BossPingPong", null, 1f);
+        root.transform.localPosition = new Vector3(0, 7.5f, 0);
         root.Add<PingPong>().Set(("speed", 4f), ("rotateSpeed", 30f));
         return root;
     }

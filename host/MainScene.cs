@@ -174,10 +174,10 @@ public static class MainScene
         var red = Ui.Label("Title", r);
         var next = new[]
         {
-            Ui.Button("Resume", r, ui.swapPause), Ui.Button("Map", r, ui.loadMap), Ui.Button("X2", r, ui.x2Money),
-            Ui.Button("Repeat", r, ui.repeatLevel), Ui.Button("Revive", r, data.useHealthResp)
+            Ui.Button("Resume", r, ui.swapPause), Ui.Button("Map", r, ui.loadMap), Ui.Button("X2", r, ui.x2Money, false),
+            Ui.Button("Repeat", r, ui.repeatLevel), Ui.Button("Revive", r, data.useHealthResp, false)
         };
-        var pauseTexts = new[] { Ui.Label("Complete", r, "Well done!", false).gameObject, Ui.Label("Died", r, "Oh no!", false).gameObject, Ui.Label("Paused", r, "Pause", false).gameObject };
+        var pauseTexts = new[] { Ui.Label("Complete", r, "Well done!", false).gameObject, Ui.Label("Died", r, "Oh no!", false).gameObject, Ui.Label("Paused", r, "Pause").gameObject };
         var moneyText = Ui.Label("LevelCoins", r);
         var offImages = new GameObject[3];
         string[] toggles = { "Effects", "Music", "Vibration" };
