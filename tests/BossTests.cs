@@ -66,6 +66,48 @@ public class BossTests : World
         Assert.NotNull(At("Canvas/PanelPause/BossWon"));
     }
 
+    [Fact]
+    public void GeneratorAddsACopyAtEachQuarterOfTheClock()
+    {
+        Saved(64, 16, 16);
+        var host = ToLevel(8, true);
+        host.Run("click Canvas/StartPanel/Play");
+        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        var copies = At("Boss8").transform;
+        var counts = new System.Collections.Generic.List<int>();
+        foreach (var seconds in new[] { 2, 10, 10, 10 })
+        {
+            host.Run("wait " + seconds);
+            counts.Add(copies.childCount);
+        }
+        Assert.Equal(new[] { 1, 2, 3, 4 }, counts);
+    }
+
+    [Fact]
+    public void ShooterFiresAtTheWormAndRainFalls()
+    {
+        Saved(64, 16, 16);
+        var host = ToLevel(6, true);
+        host.Run("click Canvas/StartPanel/Play");
+        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        GameObject shot = null;
+        for (int i = 0; i < 80 && shot == null; i++)
+        {
+            host.Run("wait 0.25");
+            shot = Engine.Roots.FirstOrDefault(g => g.name == "ZaglotVoid(Clone)" && g.GetComponent<Rigidbody2D>().velocity != Vector2.zero);
+        }
+        Assert.NotNull(shot);
+
+        Engine.Reset();
+        Saved(64, 16, 16);
+        host = ToLevel(7, true);
+        host.Run("click Canvas/StartPanel/Play");
+        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        host.Run("wait 6");
+        var drops = At("Boss7/Rain").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && Mathf.Abs(t.position.x) < 9 && t.position.y < 6).ToList();
+        Assert.NotEmpty(drops);
+    }
+
     static Transform Killer(Transform t)
     {
         if (t.CompareTag("Boss")) return t;
