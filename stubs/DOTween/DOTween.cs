@@ -126,12 +126,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            var apply = t.onApply;
-            t.onApply = p => { apply?.Invoke(p); if (p >= 1) action(); };
-            return t;
-        }
     }
 
     public static class ShortcutExtensions

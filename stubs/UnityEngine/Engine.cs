@@ -33,17 +33,14 @@ namespace UnityStub
         static int assetMode, building, suspend;
         internal static float time, unscaledTime, fixedTime, timeScale = 1f;
         internal static bool inFixed;
-        public static int frameCount { get; private set; }
+        static int frameCount;
         public static string activeScene { get; private set; } = "";
-        public static int activeSceneIndex { get; private set; } = -1;
 
-        /// <summary>Every line that Debug writes; the host prints them, tests read them.</summary>
+        /// <summary>Every line that Debug writes; the host prints them.</summary>
         public static event Action<string> Logged;
-        public static readonly List<string> log = new List<string>();
 
         internal static void Log(string line)
         {
-            log.Add(line);
             if (Logged != null) Logged(line); else Console.WriteLine(line);
         }
 
@@ -73,11 +70,10 @@ namespace UnityStub
             }
             objects.Clear(); behaviours.Clear(); physics.Clear(); coroutines.Clear();
             pendingDestroy.Clear(); delayedDestroy.Clear(); scenes.Clear(); resources.Clear(); pendingAsync.Clear();
-            log.Clear();
             Logged = null;
             pendingLoad = null;
             time = unscaledTime = fixedTime = 0; timeScale = 1f; frameCount = 0;
-            activeScene = ""; activeSceneIndex = -1;
+            activeScene = "";
             Physics2D.Reset();
             Input.Reset();
             PlayerPrefs.Forget();
@@ -87,8 +83,7 @@ namespace UnityStub
 
         internal static void Register(GameObject go)
         {
-            go.isAsset = assetMode > 0;
-            go.live = !go.isAsset;
+            go.live = assetMode == 0;
             if (go.live) objects.Add(go);
         }
 
@@ -282,7 +277,6 @@ namespace UnityStub
             var st = src.transform;
             var go = st is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             go.tag = src.tag;
-            go.layer = src.layer;
             if (!src.activeSelf) go.SetActive(false);
             var t = go.transform;
             t.localPos = st.localPos; t.localRot = st.localRot; t.localScl = st.localScl;
@@ -307,14 +301,20 @@ namespace UnityStub
 
         static readonly Assembly stubAssembly = typeof(Engine).Assembly;
 
-        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
+
+        /// <summary>The fields a clone copies, looked up once per type.</summary>
+        static FieldInfo[] SerializedFields(Type type)
         {
+            if (serializedFields.TryGetValue(type, out var known)) return known;
+            var fields = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || f.IsInitOnly && t.Assembly != stubAssembly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (t.Assembly == stubAssembly || f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
+                    if (t.Assembly == stubAssembly || f.IsPublic || f.IsDefined(typeof(SerializeField))) fields.Add(f);
                 }
+            return serializedFields[type] = fields.ToArray();
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
@@ -490,14 +490,12 @@ namespace UnityStub
             }
             if (pendingLoad != null) { var n = pendingLoad; pendingLoad = null; LoadNow(n); }
             foreach (var a in pendingAsync.ToArray())
-                if (frameCount > a.frame && a.op.allowSceneActivation)
+                if (frameCount > a.frame)
                 {
                     pendingAsync.Remove(a);
                     LoadNow(a.name);
-                    a.op.progress = 1f;
                     a.op.isDone = true;
                 }
-                else if (frameCount > a.frame) a.op.progress = 0.9f;
         }
 
         // ---------- scenes ----------
@@ -521,7 +519,6 @@ namespace UnityStub
             if (index < 0) { Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings"); return; }
             foreach (var root in Roots) if (!root.kept) DestroyNow(root);
             activeScene = name;
-            activeSceneIndex = index;
             var before = new HashSet<GameObject>(objects);
             building++;
             try { scenes[index].build(); }

@@ -16,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] string ownName = "";
 
         public virtual string name { get => ownName; set => ownName = value ?? ""; }
-        public int GetInstanceID() => id;
 
         static bool IsNull(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
@@ -32,26 +31,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Engine.Instantiate(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var clone = Engine.Instantiate(original, null, false);
-            var t = Engine.GameObjectOf(clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
     }
 
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
-        [NonSerialized] internal bool live, kept, isAsset;
+        [NonSerialized] internal bool live, kept;
         [NonSerialized] bool active = true;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] types)
         {
@@ -67,7 +55,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -82,27 +69,11 @@ namespace UnityEngine
             foreach (var c in components) if (c is T t) return t;
             return null;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
         public T[] GetComponents<T>() where T : class
         {
             var r = new List<T>();
             foreach (var c in components) if (c is T t) r.Add(t);
             return r.ToArray();
-        }
-        public T GetComponentInChildren<T>() where T : class
-        {
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in transform.children)
-            {
-                var r = child.gameObject.GetComponentInChildren<T>();
-                if (r != null) return r;
-            }
-            return null;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
@@ -124,9 +95,7 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
         public string tag { get => owner.tag; set => owner.tag = value; }
         public T GetComponent<T>() where T : class => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() where T : class => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>() where T : class => owner.GetComponentInChildren<T>();
         public bool CompareTag(string t) => owner.tag == t;
     }
 
@@ -159,10 +128,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
-        public static void print(object message) => Debug.Log(message);
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -188,7 +154,6 @@ namespace UnityEngine
             set => localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 w)
@@ -197,21 +162,13 @@ namespace UnityEngine
             var s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT is null ? 0 : parentT.children.IndexOf(this);
-        public Transform Find(string n)
-        {
-            foreach (var c in children) if (c.name == n) return c;
-            return null;
-        }
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
@@ -231,17 +188,10 @@ namespace UnityEngine
             Engine.ActivationChanged(owner, before);
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        /// <summary>Moves along the object's own axes.</summary>
+        public void Translate(Vector3 translation) => position += rotation * translation;
+        /// <summary>Turns about the object's own axes.</summary>
+        public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
     }
 
     /// <summary>anchoredPosition is the local x and y; rect is centred on the pivot.</summary>

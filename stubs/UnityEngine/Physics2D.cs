@@ -16,25 +16,18 @@ namespace UnityEngine
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1f;
         [NonSerialized] Vector2 force;
 
-        public bool isKinematic
-        {
-            get => bodyType == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
         public void AddForce(Vector2 f, ForceMode2D mode)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+            if (mode == ForceMode2D.Impulse) velocity += f; else force += f;
         }
 
         internal void Integrate(float dt)
@@ -42,13 +35,11 @@ namespace UnityEngine
             if (bodyType == RigidbodyType2D.Static) return;
             if (bodyType == RigidbodyType2D.Dynamic)
             {
-                velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+                velocity += (Physics2D.gravity * gravityScale + force) * dt;
                 velocity *= 1f / (1f + drag * dt);
-                angularVelocity *= 1f / (1f + angularDrag * dt);
             }
             force = Vector2.zero;
             transform.position += (Vector3)(velocity * dt);
-            if (angularVelocity != 0) transform.Rotate(new Vector3(0, 0, angularVelocity * dt), Space.World);
         }
     }
 
@@ -57,10 +48,9 @@ namespace UnityEngine
         public Rigidbody2D connectedBody;
         public float distance = 1f;
         public bool enableCollision;
-        public bool maxDistanceOnly = true;
     }
 
-    public struct ContactFilter2D { public bool useTriggers; }
+    public struct ContactFilter2D { }
 
     public abstract class Collider2D : Behaviour
     {

@@ -21,8 +21,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float time => Engine.inFixed ? Engine.fixedTime : Engine.time;
-        public static float unscaledTime => Engine.unscaledTime;
-        public static int frameCount => Engine.frameCount;
     }
 
     public class YieldInstruction { }
@@ -52,12 +50,6 @@ namespace UnityEngine
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => predicate();
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -72,8 +64,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
@@ -169,8 +159,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
 
         /// <summary>Every saved value, for the host's prefs command.</summary>
@@ -272,15 +260,13 @@ namespace UnityEngine
     /// <summary>One finger: the host presses and lifts it.</summary>
     public static class Input
     {
-        static bool down, up, held;
+        static bool up;
         public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
-        public static void Press(Vector3 screen) { mousePosition = screen; down = held = true; }
-        public static void Release(Vector3 screen) { mousePosition = screen; up = true; held = false; }
-        internal static void EndFrame() { down = up = false; }
-        internal static void Reset() { down = up = held = false; }
+        public static void Press(Vector3 screen) { mousePosition = screen; }
+        public static void Release(Vector3 screen) { mousePosition = screen; up = true; }
+        internal static void EndFrame() { up = false; }
+        internal static void Reset() { up = false; }
     }
 
     public class AudioSource : Behaviour
@@ -289,9 +275,8 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake = true;
         [NonSerialized] bool stopped;
-        /// <summary>A clip sounds while the source is enabled, as when playOnAwake restarts it.</summary>
+        /// <summary>A clip sounds while the source is enabled, as when Unity's playOnAwake restarts it.</summary>
         public bool isPlaying => enabled && clip != null && !stopped;
         /// <summary>The last one-shot clip, for the host's show.</summary>
         public AudioClip lastOneShot { get; private set; }
@@ -325,16 +310,12 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
-        public float startWidth, endWidth;
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
+        public float startWidth;
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

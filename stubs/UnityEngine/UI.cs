@@ -30,9 +30,6 @@ namespace UnityEngine.Events
         internal List<PersistentCall> persistent = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
-        public int GetPersistentEventCount() => persistent.Count;
-        public string GetPersistentMethodName(int index) => persistent[index].method;
-        public Object GetPersistentTarget(int index) => persistent[index].target;
         public void SetPersistentListenerState(int index, UnityEventCallState state) => persistent[index].state = state;
         public void RemoveAllListeners() => runtime.Clear();
 
@@ -81,7 +78,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void Invoke() => InvokeAll(Array.Empty<object>());
     }
 
@@ -89,7 +85,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
     }
 }
@@ -121,7 +116,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position;
     }
 
     public class UIBehaviour : MonoBehaviour { }
@@ -182,9 +176,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
         float fill = 1f;
         /// <summary>Kept within 0..1.</summary>
         public float fillAmount { get => fill; set => fill = float.IsNaN(value) ? fill : Mathf.Clamp01(value); }
@@ -232,7 +224,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public bool horizontal = true, vertical = true;
+        public bool horizontal = true;
         public RectTransform content;
     }
 }
@@ -242,15 +234,12 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = Engine.activeScene, buildIndex = Engine.activeSceneIndex };
+        public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(Engine.SceneName(sceneBuildIndex));
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadSceneAsync(sceneName);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadSceneAsync(Engine.SceneName(sceneBuildIndex));
     }
 }
