@@ -15,7 +15,7 @@ public class BossTests : World
         host.Run("click Canvas/StartPanel/Play");
         host.Run("wait 1");
         Assert.NotNull(At("Canvas/BossTitle"));
-        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        Worm.isGodMode = true;
         var body = At("Boss0/Body").transform;
         var before = body.position;
         host.Run("wait 2");
@@ -33,9 +33,8 @@ public class BossTests : World
     public void OnlyTheNewestOpenedBossCountsAndPays()
     {
         Saved(8, 2, 2);
-        var host = ToLevel(0, true);
-        host.Run("click Canvas/StartPanel/Play");
-        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        var host = Playing(0, true);
+        Worm.isGodMode = true;
         host.Run("click Canvas/Panel/FinishLevel");
         host.Run("wait 5");
         Assert.Equal("30", TextAt("Canvas/PanelPause/LevelCoins"));
@@ -52,8 +51,7 @@ public class BossTests : World
     public void EachBossKillsThroughItsOwnDiePath(int boss)
     {
         Saved(64, 16, 16);
-        var host = ToLevel(boss, true);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(boss, true);
         var worm = At("NewPlayer").transform;
         var killer = Killer(At("Boss" + boss).transform);
         var body = killer.GetComponent<Rigidbody2D>();
@@ -70,9 +68,8 @@ public class BossTests : World
     public void GeneratorAddsACopyAtEachQuarterOfTheClock()
     {
         Saved(64, 16, 16);
-        var host = ToLevel(8, true);
-        host.Run("click Canvas/StartPanel/Play");
-        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        var host = Playing(8, true);
+        Worm.isGodMode = true;
         var copies = At("Boss8").transform;
         var counts = new System.Collections.Generic.List<int>();
         foreach (var seconds in new[] { 2, 10, 10, 10 })
@@ -87,9 +84,8 @@ public class BossTests : World
     public void ShooterFiresAtTheWormAndRainFalls()
     {
         Saved(64, 16, 16);
-        var host = ToLevel(6, true);
-        host.Run("click Canvas/StartPanel/Play");
-        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        var host = Playing(6, true);
+        Worm.isGodMode = true;
         GameObject shot = null;
         for (int i = 0; i < 80 && shot == null; i++)
         {
@@ -100,9 +96,8 @@ public class BossTests : World
 
         Engine.Reset();
         Saved(64, 16, 16);
-        host = ToLevel(7, true);
-        host.Run("click Canvas/StartPanel/Play");
-        At("NewPlayer").GetComponent<Player>().isGodMode = true;
+        host = Playing(7, true);
+        Worm.isGodMode = true;
         host.Run("wait 6");
         var drops = At("Boss7/Rain").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && Mathf.Abs(t.position.x) < 9 && t.position.y < 6).ToList();
         Assert.NotEmpty(drops);

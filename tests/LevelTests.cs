@@ -7,7 +7,6 @@ using Xunit;
 
 public class LevelTests : World
 {
-    static Player Worm => At("NewPlayer").GetComponent<Player>();
     static float Energy => At("Canvas/Panel/EnergyBar").GetComponent<Image>().fillAmount;
 
     /// <summary>
@@ -67,8 +66,7 @@ public class LevelTests : World
     {
         Saved(5);
         ItemInfo.addItem("Travm_T", OpenStatus.OpenFirst, OpenStatus.Close, ItemType.Fish);
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Worm.isGodMode = true;
         host.Run("click Canvas/Panel/Pause");
         Assert.Equal(0f, Time.timeScale);
@@ -98,14 +96,12 @@ public class LevelTests : World
     public void WinPaysLevelMoneyAndProgressOnlyTheFirstTimeAndEveryFourthOpensABoss()
     {
         Saved(3);
-        var host = ToLevel(3);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(3);
         host.Run("click Canvas/Panel/FinishLevel");
         host.Run("wait 10");
         Assert.Equal((1080, 4, 1), (Saver.money, Saver.progressCount, Saver.bossCountOpened));
         Engine.Reset();
-        var again = ToLevel(2);
-        again.Run("click Canvas/StartPanel/Play");
+        var again = Playing(2);
         again.Run("click Canvas/Panel/FinishLevel");
         again.Run("wait 10");
         Assert.Equal("30", TextAt("Canvas/PanelPause/LevelCoins"));
@@ -116,8 +112,7 @@ public class LevelTests : World
     public void J12_SpinyFishCarriesTheWormOffThenReviveWithHealth()
     {
         Saved(5);
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         FishAt("Koluch01", 3);
         host.Run("wait 6");
         Assert.Null(At("NewPlayer"));
@@ -133,8 +128,7 @@ public class LevelTests : World
     public void RepeatNeedsMoreThanAQuarterHeartElseTheHealthPanelAdOrItemRepeats()
     {
         Saved(5);
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Worm.isGodMode = true;
         host.Run("click Canvas/Panel/Pause");
         host.Run("click Canvas/PanelPause/Repeat");
@@ -165,8 +159,7 @@ public class LevelTests : World
     {
         Saved(20, 5, 5);
         Saver.steroid = 1;
-        var host = ToLevel(20);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(20);
         FishAt(fish);
         host.Run("wait 0.1");
         Assert.Equal(effect, Worm.currentAnim);
@@ -184,8 +177,7 @@ public class LevelTests : World
     {
         Saved(5);
         Saver.isTutorEnd = 2;
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         FishAt("Zaglot01", -3);
         host.Run("wait 1.5");
         Assert.True(Worm.isZaglotActiveNow);
@@ -207,8 +199,7 @@ public class LevelTests : World
     public void J13_FirstSwallowShowsTheTapHintAndANearMissIsPraised()
     {
         Saved(5);
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         FishAt("Koluch01", 4, 1.1f);
         host.Run("wait 0.8");
         Assert.Contains(TextAt("Canvas/Awesome"), new[] { "Awesome!", "Close one!", "Nice dodge!", "Lucky worm!" });
@@ -228,8 +219,7 @@ public class LevelTests : World
     {
         Saved(5);
         Saver.babah = 1;
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Worm.isGodMode = true;
         var a = FishAt("Koluch01", 0, 3, 3);
         var b = FishAt("TravmE", 0, 3.5f, 3.5f);
@@ -247,8 +237,7 @@ public class LevelTests : World
     {
         Saved(5);
         Saver.babah = 2;
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Worm.isGodMode = true;
         var fish = new[] { FishAt("Koluch01", 0, 3, 3), FishAt("Koluch01", 0, 3.3f, 3), FishAt("Koluch02", 0, 3, 3.3f) };
         host.Run("press Canvas/Boosts/Dynamite");
@@ -268,8 +257,7 @@ public class LevelTests : World
         Saved(13, 3, 3);
         Saver.steroid = 1;
         Saver.godeMode = 1;
-        var host = ToLevel(13);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(13);
         host.Run("click Canvas/Boosts/Steroid");
         Assert.Equal(0, Saver.steroid);
         Assert.Equal(Grey, At("Canvas/Boosts/Cage/Icon").GetComponent<Image>().color);
@@ -288,8 +276,7 @@ public class LevelTests : World
     {
         Saved(13, 3, 3);
         Saver.godeMode = 1;
-        var host = ToLevel(13);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(13);
         host.Run("click Canvas/Boosts/Cage");
         Assert.NotNull(At("NewPlayer/Cage"));
         FishAt("Koluch01", 3);
@@ -303,8 +290,7 @@ public class LevelTests : World
     {
         Saved(17, 4, 4);
         Saver.net = 1;
-        var host = ToLevel(17);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(17);
         Worm.isGodMode = true;
         host.Run("click Canvas/Boosts/Net");
         var net = At("FishNet(Clone)");
@@ -321,8 +307,7 @@ public class LevelTests : World
     {
         Saved(5);
         Saver.heinz = 1;
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Assert.Equal(Grey, At("Canvas/Boosts/Dynamite/Icon").GetComponent<Image>().color);
         host.Run("click Canvas/Boosts/Pepper");
         Assert.Equal(0.3f, (float)Worm.energyInc, 4);

@@ -5,14 +5,12 @@ using Xunit;
 
 public class TutorialTests : World
 {
-    static Player Worm => At("NewPlayer").GetComponent<Player>();
 
     /// <summary>Plays the tutorial level until its gift shows, takes it and uses the boost it teaches.</summary>
     GameHost PlayTutorial(int level, string boost)
     {
         Saved(level, level / 4, level / 4);
-        var host = ToLevel(level);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(level);
         Worm.isGodMode = true;
         for (int i = 0; i < 4; i++) host.Run("tap 5 4");
         for (int i = 0; i < 60 && At("Canvas/Present") == null; i++) host.Run("wait 0.5");
@@ -84,8 +82,7 @@ public class TutorialTests : World
     public void J16_BottleOpensTheCardAtTheFirstOpenedEntry()
     {
         Saved(5);
-        var host = ToLevel(5);
-        host.Run("click Canvas/StartPanel/Play");
+        var host = Playing(5);
         Worm.isGodMode = true;
         host.Run("click Canvas/Bottle");
         Assert.Equal((0f, "Coins"), (Time.timeScale, TextAt("Canvas/DescriptionPanel/Name")));

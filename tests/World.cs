@@ -69,6 +69,16 @@ public abstract class World
         return host;
     }
 
+    /// <summary>Into level l (or boss l) and past its start panel.</summary>
+    protected GameHost Playing(int level, bool boss = false)
+    {
+        var host = ToLevel(level, boss);
+        host.Run("click Canvas/StartPanel/Play");
+        return host;
+    }
+
+    protected static Player Worm => At("NewPlayer").GetComponent<Player>();
+
     protected static GameObject At(string path) => GameObject.Find(path);
     protected static string TextAt(string path) => At(path).GetComponent<UnityEngine.UI.Text>().text;
 
