@@ -25,7 +25,7 @@ public static class Bosses
         var c = body.Add<CircleCollider2D>();
         c.isTrigger = true;
         c.radius = radius;
-        Ui.Thing("Mouth", body.transform, 0.3f, 0);
+        Ui.Thing("Mouth", body.transform, -0.3f, 0);
         return body;
     }
 
@@ -60,7 +60,7 @@ public static class Bosses
                 shot = Ui.Thing("ZaglotVoid", null, 0, 0, "MayBeBabah");
                 shot.Add<Rigidbody2D>().gravityScale = 0;
                 shot.Add<CircleCollider2D>().isTrigger = true;
-                Ui.Thing("Mouth", shot.transform, 0.3f, 0);
+                Ui.Thing("Mouth", shot.transform, -0.3f, 0);
             }
             body.Add<VoidGenerator>().Set(("prefabVoid", shot), ("direction", new Vector2[0]), ("minDelay", 2f), ("maxDelay", 4f),
                 ("speed", 4f), ("startCountGen", 3));
@@ -92,7 +92,7 @@ public static class Bosses
     static GameObject Krabster()
     {
         var root = Body("BossKrabster", null, 1.5f);
-        root.transform.localPosition = new Vector3(0, -4.5f, 0);
+        root.transform.localPosition = new Vector3(2.5f, -2, 0);
         root.Add<Krabster>().Set(("speed", 4f), ("leftZaglotPosition", Ui.Thing("LeftZaglot", root.transform, -1, 1).transform),
             ("rightZaglotPosition", Ui.Thing("RightZaglot", root.transform, 1, 1).transform));
         return root;

@@ -162,7 +162,11 @@ public static class MainScene
         random.Set(("startPanel", start), ("boostSprites", sprites), ("boostImg", boostImage), ("UIManager", ui));
         Ui.Button("Play", start.transform, random.buttonPlay);
         Ui.Button("Close", start.transform, random.buttonClose);
-        AdButton("TakeBoost", start.transform, random.addRandomBoost);
+        var takeBoost = AdButton("TakeBoost", start.transform, random.addRandomBoost);
+        var cooldown = takeBoost.gameObject.Add<AddBoostCooldown>();
+        UnityEventTools.AddPersistentListener(takeBoost.onClick, cooldown.useWithCooldown);
+        cooldown.Set(("button", takeBoost), ("timer", Ui.Label("Timer", takeBoost.transform)),
+            ("disableObjects", new[] { Ui.Node("Ready", takeBoost.transform) }), ("enableObjects", new[] { Ui.Node("Cooldown", takeBoost.transform, false) }));
 
         var openedBoostPanel = Ui.Node("OpenedBoost", canvas, false);
         var openedBoostImg = Ui.Picture("Image", openedBoostPanel.transform).gameObject;
@@ -174,7 +178,7 @@ public static class MainScene
         var red = Ui.Label("Title", r);
         var next = new[]
         {
-            Ui.Button("Resume", r, ui.swapPause), Ui.Button("Map", r, ui.loadMap), Ui.Button("X2", r, ui.x2Money, false),
+            Ui.Button("Resume", r, ui.swapPause), Ui.Button("Map", r, ui.loadMap, false), Ui.Button("X2", r, ui.x2Money, false),
             Ui.Button("Repeat", r, ui.repeatLevel), Ui.Button("Revive", r, data.useHealthResp, false)
         };
         var pauseTexts = new[] { Ui.Label("Complete", r, "Well done!", false).gameObject, Ui.Label("Died", r, "Oh no!", false).gameObject, Ui.Label("Paused", r, "Pause").gameObject };
@@ -234,12 +238,13 @@ public static class MainScene
         return (go, go.Add<T>());
     }
 
-    static void AdButton(string name, Transform parent, UnityEngine.Events.UnityAction reward)
+    static Button AdButton(string name, Transform parent, UnityEngine.Events.UnityAction reward)
     {
         var ad = Ui.Button(name, parent).gameObject.Add<MyAdsShow>();
         var rewarded = new UnityEngine.Events.UnityEvent();
         UnityEventTools.AddPersistentListener(rewarded, reward);
         ad.Set(("rewardedEvent", rewarded), ("waiter", Ui.Node("Waiter", ad.transform)), ("adsType", MyAdsShow.AdsType.RewardedVideo));
+        return ad.GetComponent<Button>();
     }
 
     static GameObject JointPrefab()

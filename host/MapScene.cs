@@ -37,12 +37,6 @@ public static class MapScene
         Ui.Button("Menu", c, map.LoadSceneMode, 0);
         Ui.Button("OpenAll", c, map.openAll);
 
-        var free = Ui.Button("FreeBoost", c);
-        var cooldown = free.gameObject.Add<AddBoostCooldown>();
-        UnityEditor.Events.UnityEventTools.AddPersistentListener(free.onClick, cooldown.useWithCooldown);
-        cooldown.Set(("button", free), ("timer", Ui.Label("Timer", free.transform)),
-            ("disableObjects", new[] { Ui.Node("Ready", free.transform) }), ("enableObjects", new[] { Ui.Node("Cooldown", free.transform, false) }));
-
         var mark5 = manager.Add<Mark5>();
         var rate = Ui.Button("Rate", c, mark5.open);
         var ratePanel = Ui.Node("RatePanel", c, false);

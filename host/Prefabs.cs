@@ -37,7 +37,7 @@ public static class Prefabs
         f.Add<SpriteRenderer>().sprite = Resources.Load<Sprite>(name);
         f.Add<Rigidbody2D>().gravityScale = 0;
         f.Add<CircleCollider2D>().isTrigger = true;
-        Ui.Thing("Mouth", f.transform, 0.5f, 0);
+        Ui.Thing("Mouth", f.transform, -0.5f, 0);
         if (name.StartsWith("Zaglot") || name == "Koluch02")
         {
             var eyes = Ui.Thing("Eyes", f.transform, 0.2f, 0.2f);

@@ -82,7 +82,7 @@ public class BossController : MonoBehaviour
 
     protected virtual void randomizePosition()
     {
-        dieTransform.position = new Vector3(dieTransform.position.x, topBorder * UnityEngine.Random.Range(-verticalRandomMax / 2, verticalRandomMax) * topBorder, 0);
+        dieTransform.position = new Vector3(dieTransform.position.x, topBorder * UnityEngine.Random.Range(-verticalRandomMax / 2, verticalRandomMax), 0);
 
         // Range(0, 2) on ints yields 0 or 1, so half the time the object moves by twice its |x|
         // and is mirrored; from x = -3 it lands at 3, on the other side.

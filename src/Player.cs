@@ -484,7 +484,7 @@ public class Player : MonoBehaviour {
             }
             if (obj.tag == "Boss") {
                 if (isGodMode) return;
-                UIManager.bossController.die();
+                obj.GetComponentInParent<BossController>().die();
                 return;
             }
             if (obj.tag == "DropBoost") {

@@ -48,11 +48,16 @@ public class BossTests : World
     [InlineData(3)]
     [InlineData(4)]
     [InlineData(5)]
+    [InlineData(8)]
     public void EachBossKillsThroughItsOwnDiePath(int boss)
     {
         Saved(64, 16, 16);
         var host = Playing(boss, true);
         var worm = At("NewPlayer").transform;
+        // Boss8: the worm outlives the first copy's sweeps; the older of two copies touches it while the newer one waits.
+        Worm.isGodMode = boss == 8;
+        for (int i = 0; i < 80 && boss == 8 && At("Boss8").transform.childCount < 2; i++) host.Run("wait 0.25");
+        Worm.isGodMode = false;
         var killer = Killer(At("Boss" + boss).transform);
         var body = killer.GetComponent<Rigidbody2D>();
         if (boss == 0 || boss == 1 || boss == 5)

@@ -152,9 +152,9 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J9_HeartsCountdownAndWholeCooldownsAndTheFreeBoostCooldown()
+    public void J9_HeartsCountdownAndWholeCooldownsAndTheBoostCooldown()
     {
-        Saved(0);
+        Saved(5);
         var host = ToMap();
         for (int i = 0; i < 3; i++) Saver.decHearts();
         host.Run("wait 1.1");
@@ -163,13 +163,19 @@ public class MapTests : World
         host.Run("wait 1");
         Assert.Equal(0.8f, Saver.hearts, 4);
 
-        host.Run("click Canvas/FreeBoost");
-        host.Run("wait 1");
-        Assert.False(Enabled("Canvas/FreeBoost"));
-        Assert.Matches("^0:(8|9|10)$", TextAt("Canvas/FreeBoost/Timer"));
-        Saver.lastTimeCooldown = DateTime.Now.AddSeconds(-11);
-        host.Run("wait 1");
-        Assert.True(Enabled("Canvas/FreeBoost"));
+        // The start panel's boost ad starts the cooldown; the next level entered shows it.
+        host.Run("click Canvas/Scroll/Content/Level1/Slot1");
+        host.Run("wait 3");
+        host.Run("click Canvas/StartPanel/TakeBoost");
+        host.Run("wait 6");
+        host.Run("click Canvas/Panel/FinishLevel");
+        host.Run("wait 12");
+        host.Run("click Canvas/PanelPause/Map");
+        host.Run("wait 3");
+        host.Run("click Canvas/Scroll/Content/Level1/Slot2");
+        host.Run("wait 3");
+        Assert.False(Enabled("Canvas/StartPanel/TakeBoost"));
+        Assert.Matches("^0:(8|9|10)$", TextAt("Canvas/StartPanel/TakeBoost/Timer"));
     }
 
     [Fact]

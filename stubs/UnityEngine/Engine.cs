@@ -468,6 +468,7 @@ namespace UnityStub
             Send("LateUpdate");
             Resume(Phase.EndOfFrame);
             EndOfFrame();
+            PlayerPrefs.Flush();
             Input.EndFrame();
             frameCount++;
         }

@@ -96,6 +96,12 @@ namespace UnityEngine
         public string tag { get => owner.tag; set => owner.tag = value; }
         public T GetComponent<T>() where T : class => owner.GetComponent<T>();
         public T[] GetComponents<T>() where T : class => owner.GetComponents<T>();
+        public T GetComponentInParent<T>() where T : class
+        {
+            for (var t = transform; t != null; t = t.parent)
+                if (t.GetComponent<T>() is T found) return found;
+            return null;
+        }
         public bool CompareTag(string t) => owner.tag == t;
     }
 

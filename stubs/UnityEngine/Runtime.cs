@@ -112,11 +112,18 @@ namespace UnityEngine
         public static void Vibrate() => Debug.Log("Handheld.Vibrate");
     }
 
-    /// <summary>Kept in PlayerPrefs.txt in the data folder, one "key type value" line each.</summary>
+    /// <summary>
+    /// Kept in PlayerPrefs.txt in the data folder, one "key type value" line each. As in Unity the
+    /// values live in memory: the file is written at the end of a frame that changed them, on an
+    /// engine reset and when the program ends.
+    /// </summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, (char type, string value)> prefs;
         static string loadedFrom;
+        static bool changed;
+
+        static PlayerPrefs() => AppDomain.CurrentDomain.ProcessExit += (sender, e) => Flush();
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
@@ -140,15 +147,25 @@ namespace UnityEngine
         static void Set(string key, char type, string value)
         {
             Prefs[key] = (type, value);
-            Save();
+            changed = true;
         }
 
         static string Get(string key, char type) => Prefs.TryGetValue(key, out var v) && v.type == type ? v.value : null;
 
-        internal static void Forget() => prefs = null;
+        internal static void Flush()
+        {
+            if (changed) Save();
+        }
+
+        internal static void Forget()
+        {
+            Flush();
+            prefs = null;
+        }
 
         public static void Save()
         {
+            changed = false;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, Prefs.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value.type + "\t" + Uri.EscapeDataString(p.Value.value)));
         }
@@ -159,7 +176,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, 'f') is string s ? float.Parse(s, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
+        public static void DeleteAll() { Prefs.Clear(); changed = true; }
 
         /// <summary>Every saved value, for the host's prefs command.</summary>
         public static IEnumerable<KeyValuePair<string, string>> All => Prefs.OrderBy(p => p.Key).Select(p => new KeyValuePair<string, string>(p.Key, p.Value.value));
