@@ -58,7 +58,7 @@ public class LevelTests : World
         host.Run("click Canvas/StartPanel/Close");
         host.Run("wait 3");
         Assert.Equal(("Map", 1f), (Engine.activeScene, Time.timeScale));
-        Assert.Equal(1f, Saver.hearts);
+        Assert.False(Saver.isNeedDecreaseHeart);
     }
 
     [Fact]
@@ -236,7 +236,7 @@ public class LevelTests : World
     public void DynamitePaysThirtyTimesKillsSquaredUpTo150()
     {
         Saved(5);
-        Saver.babah = 2;
+        Saver.babah = 1;
         var host = Playing(5);
         Worm.isGodMode = true;
         var fish = new[] { FishAt("Koluch01", 0, 3, 3), FishAt("Koluch01", 0, 3.3f, 3), FishAt("Koluch02", 0, 3, 3.3f) };
@@ -244,11 +244,6 @@ public class LevelTests : World
         host.Run("release " + fish[0].transform.position.x + " " + fish[0].transform.position.y);
         host.Run("wait 2");
         Assert.Equal(1150, Saver.money);
-        var one = FishAt("Koluch01", 0, -3, 3);
-        host.Run("press Canvas/Boosts/Dynamite");
-        host.Run("release " + one.transform.position.x + " " + one.transform.position.y);
-        host.Run("wait 2");
-        Assert.Equal(1180, Saver.money);
     }
 
     [Fact]

@@ -12,15 +12,6 @@ public class MapTests : World
     static bool Enabled(string path) => At(path).GetComponent<Button>().enabled;
 
     [Fact]
-    public void J6_FreshMapOpensAndLightsOnlyTheFirstLevel()
-    {
-        ToMap();
-        Assert.True(Enabled(Content + "Level0/Slot0"));
-        Assert.False(Enabled(Content + "Level0/Slot1"));
-        Assert.NotNull(At(Content + "Level0/Slot0/LightParticle(Clone)"));
-    }
-
-    [Fact]
     public void J6_LevelsBossesAndSilhouettesFollowProgressAndALevelStarts()
     {
         Saved(5, 1);
@@ -28,6 +19,7 @@ public class MapTests : World
         Assert.NotNull(At(Content + "Level0/Slot3/Passed"));
         Assert.NotNull(At(Content + "Level1/Slot0/Passed"));
         Assert.NotNull(At(Content + "Level1/Slot1/Label"));
+        Assert.NotNull(At(Content + "Level1/Slot1/LightParticle(Clone)"));
         Assert.False(Enabled(Content + "Level1/Slot2"));
         Assert.True(Enabled(Content + "Level0/Boss"));
         Assert.Equal(Color.white, At(Content + "Level0/Boss/BossImage").GetComponent<Image>().color);

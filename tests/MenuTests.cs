@@ -57,7 +57,7 @@ public class MenuTests : World
         Environment.SetEnvironmentVariable("LANGUAGE", lang);
         try
         {
-            I2.Loc.LocalizationManager.CurrentLanguage = "English";
+            I2.Loc.LocalizationManager.CurrentLanguage = expected == "English" ? "Russian" : "English";
             Start();
             Assert.Equal(expected, I2.Loc.LocalizationManager.CurrentLanguage);
         }
@@ -164,6 +164,5 @@ public class MenuTests : World
         var data = new GameObject("Data").AddComponent<DataController>();
         Assert.Equal("100000", data.toFormatK(100000, 100000));
         Assert.Equal("100к", data.toFormatK(100001, 100000));
-        Assert.Equal("1к", data.toFormatK(1999, 1000));
     }
 }

@@ -6,16 +6,13 @@ using UnityEngine;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+    public struct ObscuredInt : IEquatable<ObscuredInt>
     {
         readonly int value;
         ObscuredInt(int value) { this.value = value; }
         public static implicit operator ObscuredInt(int v) => new ObscuredInt(v);
         public static implicit operator int(ObscuredInt v) => v.value;
-        public static ObscuredInt operator ++(ObscuredInt v) => new ObscuredInt(v.value + 1);
-        public static ObscuredInt operator --(ObscuredInt v) => new ObscuredInt(v.value - 1);
         public bool Equals(ObscuredInt other) => value == other.value;
-        public int CompareTo(ObscuredInt other) => value.CompareTo(other.value);
         public override bool Equals(object obj) => obj is ObscuredInt o && o.value == value || obj is int i && i == value;
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
@@ -28,8 +25,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredFloat(float value) { this.value = value; }
         public static implicit operator ObscuredFloat(float v) => new ObscuredFloat(v);
         public static implicit operator float(ObscuredFloat v) => v.value;
-        public static bool operator ==(ObscuredFloat a, ObscuredFloat b) => a.value == b.value;
-        public static bool operator !=(ObscuredFloat a, ObscuredFloat b) => a.value != b.value;
         public bool Equals(ObscuredFloat other) => value == other.value;
         public override bool Equals(object obj) => obj is ObscuredFloat o && o.value == value;
         public override int GetHashCode() => value.GetHashCode();
@@ -43,8 +38,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredBool(bool value) { this.value = value; }
         public static implicit operator ObscuredBool(bool v) => new ObscuredBool(v);
         public static implicit operator bool(ObscuredBool v) => v.value;
-        public static bool operator ==(ObscuredBool a, ObscuredBool b) => a.value == b.value;
-        public static bool operator !=(ObscuredBool a, ObscuredBool b) => a.value != b.value;
         public bool Equals(ObscuredBool other) => value == other.value;
         public override bool Equals(object obj) => obj is ObscuredBool o && o.value == value;
         public override int GetHashCode() => value.GetHashCode();

@@ -1,5 +1,5 @@
-// Stand-in for the AppsFlyer analytics SDK: each call is recorded and logged with its event name
-// and value; nothing is sent anywhere.
+// Stand-in for the AppsFlyer analytics SDK: each call is logged with its event name and value;
+// nothing is sent anywhere.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,13 +8,7 @@ namespace AppsFlyerSDK
 {
     public static class AppsFlyer
     {
-        public static readonly List<string> events = new List<string>();
-
-        static void Record(string line)
-        {
-            events.Add(line);
-            Debug.Log("AppsFlyer: " + line);
-        }
+        static void Record(string line) => Debug.Log("AppsFlyer: " + line);
 
         public static void setAppsFlyerKey(string key) { }
         public static void setAppID(string appId) { }

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum ScrambleMode { None, Numerals }
 
     public class Tween
     {

@@ -39,7 +39,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
         void InitiatePurchase(string productId);
     }
 
@@ -80,7 +79,7 @@ namespace UnityEngine.Purchasing
         sealed class StoreController : IStoreController
         {
             readonly IStoreListener listener;
-            public ProductCollection products { get; }
+            readonly ProductCollection products;
             public StoreController(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
 
             public void InitiatePurchase(string productId)

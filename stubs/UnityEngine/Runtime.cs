@@ -305,11 +305,10 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
         public void Play() => Play(true);
-        public void Play(bool withChildren) { isPlaying = true; }
+        public void Play(bool withChildren) { }
         public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Stop(bool withChildren) { }
     }
 
     public class Renderer : Component
@@ -326,9 +325,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[2];
         public float startWidth;
-        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
