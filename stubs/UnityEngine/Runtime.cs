@@ -115,7 +115,7 @@ namespace UnityEngine
     /// <summary>
     /// Kept in PlayerPrefs.txt in the data folder, one "key type value" line each. As in Unity the
     /// values live in memory: the file is written at the end of a frame that changed them, on an
-    /// engine reset and when the program ends.
+    /// engine reset, when the program ends and before another data folder is read.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -132,6 +132,7 @@ namespace UnityEngine
             get
             {
                 if (prefs != null && loadedFrom == FilePath) return prefs;
+                Flush();
                 loadedFrom = FilePath;
                 prefs = new Dictionary<string, (char, string)>();
                 if (File.Exists(loadedFrom))
@@ -165,9 +166,10 @@ namespace UnityEngine
 
         public static void Save()
         {
+            var values = prefs ?? Prefs;
             changed = false;
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, Prefs.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value.type + "\t" + Uri.EscapeDataString(p.Value.value)));
+            Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
+            File.WriteAllLines(loadedFrom, values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + p.Value.type + "\t" + Uri.EscapeDataString(p.Value.value)));
         }
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
