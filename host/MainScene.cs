@@ -59,9 +59,7 @@ public static class MainScene
 
         // The worm on its rope.
         var (cordGo, cord) = Make<CreateCord>("Cord");
-        // Mirrored on y, so CreateCord lays its links downwards from the anchor towards the worm.
         cordGo.transform.localPosition = new Vector3(0, 6, 0);
-        cordGo.transform.localScale = new Vector3(1, -1, 1);
         cordGo.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         GameObject joint, worm;
         using (Engine.Assets()) { joint = JointPrefab(); worm = WormPrefab(); }

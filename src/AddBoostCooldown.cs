@@ -56,7 +56,9 @@ public class AddBoostCooldown : MonoBehaviour
     private IEnumerator setDisableStateWithDelay(float delay)
     {
         yield return new WaitForSecondsRealtime(delay);
-        setDisableState();
+        // A cooldown started during the delay keeps its view.
+        if ((DateTime.Now - Saver.lastTimeCooldown).TotalSeconds >= cooldawnSecond)
+            setDisableState();
     }
 
     private IEnumerator addCooldown()

@@ -40,10 +40,13 @@ public class BackManager : MonoBehaviour
 
         if (isHorisontal)
         {
-            while (Mathf.Abs(obj.position.x) < topDist)
+            // Runs until the object is beyond the far edge, so a spawn at exactly 1.5 times the
+            // border on its own side still crosses.
+            while (obj.position.x * direction.x < topDist)
             {
-                // Unscaled time keeps the background moving while the game is paused.
-                obj.Translate(direction * speedTypes[type] * Time.unscaledDeltaTime);
+                // Each physics step moves by one fixed step, so the speed does not follow the
+                // frame rate.
+                obj.Translate(direction * speedTypes[type] * Time.fixedUnscaledDeltaTime);
                 yield return new WaitForFixedUpdate();
             }
         }
@@ -51,7 +54,7 @@ public class BackManager : MonoBehaviour
         {
             while (obj.position.y < rightDist)
             {
-                obj.Translate(direction * speedTypes[type] * Time.unscaledDeltaTime);
+                obj.Translate(direction * speedTypes[type] * Time.fixedUnscaledDeltaTime);
                 yield return new WaitForFixedUpdate();
             }
         }

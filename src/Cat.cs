@@ -28,6 +28,7 @@ public class Cat : BossController
     {
         Vector3 coords = dieTransform.position;
         coords.x = UnityEngine.Random.Range(-rightBorder, rightBorder);
+        dieTransform.position = coords;
     }
 
     protected override void setDieObject()
@@ -44,7 +45,9 @@ public class Cat : BossController
         // distance.
         var direction = (UIManager.player.gameObject.transform.position - dieTransform.GetChild(0).position);
         float eps = 0.5f;
-        while (Vector3.Distance(dieTransform.position, playerTransform.position) > eps)
+        // The first child moves along direction, so the distance left along it ends the move
+        // even when a step overshoots.
+        while (Vector3.Dot(playerTransform.position - dieTransform.GetChild(0).position, direction.normalized) > eps)
         {
             dieTransform.Translate(direction * Time.deltaTime * speed);
             yield return new WaitForEndOfFrame();

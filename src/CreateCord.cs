@@ -37,7 +37,7 @@ public class CreateCord : MonoBehaviour
     private void create()
     {
 
-        direction = transform.position - wormPosition.transform.position;
+        direction = wormPosition.transform.position - transform.position;
         float magnitude = direction.magnitude;
         // Each link spacing is the total length split evenly, e.g. a 5-unit gap with 10 joints
         // gives 0.5.

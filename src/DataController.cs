@@ -58,7 +58,7 @@ public class DataController : MonoBehaviour
             particleTransform.position = heartsBarImage.transform.position;
             heartSprite.SetActive(true);
             Vector3 stPos = particleTransform.position;
-            for (float t = 0; t < 1; t += Time.fixedDeltaTime)
+            for (float t = 0; t < 1; t += Time.unscaledDeltaTime)
             {
                 particleTransform.position = Vector3.Lerp(
                     stPos,

@@ -46,14 +46,15 @@ public class Diagonal : BossController
     }
 
     /// <summary>
-    /// Counter-rotates the eyes by the body's z angle so the body's turn does not rotate them.
+    /// Counter-rotates the eyes by the body's z angle so the body's turn does not rotate them; under a
+    /// body mirrored on x a local turn shows reversed, so there the same angle cancels it.
     /// </summary>
     void eyeRotation()
     {
         eye0.localRotation = Quaternion.Euler(new Vector3(0, 0,
-                                    -dieTransform.rotation.eulerAngles.z));
+                                    -dieTransform.rotation.eulerAngles.z * Mathf.Sign(dieTransform.localScale.x)));
         eye1.localRotation = Quaternion.Euler(new Vector3(0, 0,
-                                    -dieTransform.rotation.eulerAngles.z));
+                                    -dieTransform.rotation.eulerAngles.z * Mathf.Sign(dieTransform.localScale.x)));
     }
 
 

@@ -166,12 +166,12 @@ public class HorizontalBoss : BossController
             Rigidbody2D rb = dieObject.GetComponent<Rigidbody2D>();
             // Entry: with rightBorder 3, startOffset 1.75 and startDistance 1.5, the boss starts
             // at x 5.25 and halts once |x| drops below 4.5.
-            rb.velocity = new Vector2(((isRight) ? -1 : 1) * startSpeed, 0);
+            rb.velocity = new Vector2(((isRight) ? -1 : 1) * startSpeed, rb.velocity.y);
             yield return stopAtLessDistance(startDistance * rightBorder, rb);
 
             yield return new WaitForSeconds(delayBetweenAtack);
 
-            rb.velocity = new Vector2(((isRight) ? -1 : 1) * speed, 0);
+            rb.velocity = new Vector2(((isRight) ? -1 : 1) * speed, rb.velocity.y);
             // Crosses until |x| exceeds stopDistance·rightBorder on the far side; the check runs
             // every 0.1 s, so the boss can pass that line by up to speed·0.1.
             yield return stopAtMoreDistance(stopDistance * rightBorder, rb);
@@ -179,7 +179,7 @@ public class HorizontalBoss : BossController
             isRight = !isRight;
             reverseIfItNeed();
 
-            rb.velocity = new Vector2(((isRight) ? -1 : 1) * speed, 0);
+            rb.velocity = new Vector2(((isRight) ? -1 : 1) * speed, rb.velocity.y);
             // The boss now starts beyond stopDistance, so waiting until it is within 1 unit of the
             // centre keeps stopAtMoreDistance from halting it at once.
             yield return new WaitWhile(() => { return Mathf.Abs(dieTransform.position.x) > 1; });
@@ -193,8 +193,8 @@ public class HorizontalBoss : BossController
     }
 
     /// <summary>
-    /// Each stop helper zeroes the velocity and returns the first time |x| crosses dist; the caller
-    /// sets the motion beforehand.
+    /// Each stop helper zeroes the x velocity, keeping a dodge's y, and returns the first time |x|
+    /// crosses dist; the caller sets the motion beforehand.
     /// </summary>
     private IEnumerator stopAtLessDistance(float dist, Rigidbody2D rb)
     {
@@ -202,7 +202,7 @@ public class HorizontalBoss : BossController
         {
             if (Mathf.Abs(dieTransform.position.x) < dist)
             {
-                rb.velocity = new Vector2(0, 0);
+                rb.velocity = new Vector2(0, rb.velocity.y);
                 break;
             }
             yield return new WaitForEndOfFrame();
@@ -215,7 +215,7 @@ public class HorizontalBoss : BossController
         {
             if (Mathf.Abs(dieTransform.position.x) > dist)
             {
-                rb.velocity = new Vector2(0, 0);
+                rb.velocity = new Vector2(0, rb.velocity.y);
                 break;
             }
             yield return new WaitForSeconds(0.1f);

@@ -35,13 +35,13 @@ public class MapPresentButton : MonoBehaviour {
             // tap gives nothing.
             if (mapLevel.count != 0 && !mapLevel.isGetted)
             {
-                showAnim((int)mapLevel.token);
                 DataController.addBoostWithoutPriceStatic((int)mapLevel.token, mapLevel.count);
+                showAnim((int)mapLevel.token);
             }
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
-            Debug.LogError("MapGetPresent error");
+            Debug.LogError("MapGetPresent error: " + e);
             // On any failure the button is hidden rather than left in a broken state.
             gameObject.SetActive(false);
         }
@@ -54,7 +54,7 @@ public class MapPresentButton : MonoBehaviour {
         obj.localPosition = Vector3.zero; // for animation
 
         var seq = DOTween.Sequence();
-        seq.Append(obj.DOLocalMove(obj.position + new Vector3(0f, 40f, 0f), 1f));
+        seq.Append(obj.DOLocalMove(obj.localPosition + new Vector3(0f, 40f, 0f), 1f));
         seq.Append(obj.gameObject.GetComponent<Image>().DOFade(0f, 0.3f));
         // The button destroys itself after the reward flies up and fades out.
         seq.AppendCallback(() => { Destroy(gameObject); });

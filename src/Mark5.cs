@@ -35,6 +35,8 @@ public class Mark5 : MonoBehaviour
         Application.OpenURL("market://details?id=" + Application.identifier);
         if (!Saver.isRated)
         {
+            // A second tap before the reward is given restarts it instead of adding another.
+            StopCoroutine("reward");
             StartCoroutine("reward");
         }
     }

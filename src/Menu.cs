@@ -64,7 +64,7 @@ public class Menu : MonoBehaviour {
 
             default:
                 languageSwap("English");
-                return SystemLanguage.Russian;
+                return SystemLanguage.English;
         }
     }
 

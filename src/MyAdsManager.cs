@@ -24,6 +24,7 @@ public class MyAdsManager : MonoBehaviour {
     List<GameObject> waiters;
 
     public void addWaiter(GameObject waiter, Button button) {
+        removeDestroyed();
         if (!waiters.Contains(waiter)) {
             setOneWaiterState(isReady, waiter, button);
             buttons.Add(button);
@@ -36,7 +37,18 @@ public class MyAdsManager : MonoBehaviour {
         button.interactable = isReady;
     }
 
+    // Waiters of a scene that was unloaded are destroyed while this manager lives on.
+    void removeDestroyed() {
+        for (int i = waiters.Count - 1; i >= 0; i--) {
+            if (waiters[i] == null || buttons[i] == null) {
+                waiters.RemoveAt(i);
+                buttons.RemoveAt(i);
+            }
+        }
+    }
+
     void setWaiterState(bool state) {
+        removeDestroyed();
         for (int i = 0;i<waiters.Count;i++) {
             setOneWaiterState(state, waiters[i], buttons[i]);
         }

@@ -21,7 +21,9 @@ public class Octopus : BossController
         // each frame scales with the starting distance.
         var direction = (UIManager.player.gameObject.transform.position - dieTransform.GetChild(0).position);
         float eps = 0.5f;
-        while (Vector3.Distance(dieTransform.position, playerTransform.position) > eps)
+        // The first child moves along direction, so the distance left along it ends the move
+        // even when a step overshoots.
+        while (Vector3.Dot(playerTransform.position - dieTransform.GetChild(0).position, direction.normalized) > eps)
         {
             dieTransform.Translate(direction * Time.deltaTime * speed);
             yield return new WaitForEndOfFrame();

@@ -36,7 +36,7 @@ public class PingPong : BossController
                 dieTransform.localScale = Vector3.Lerp(
                     dieTransform.localScale,
                     new Vector3(fatMaxValue, fatMaxValue, fatMaxValue),
-                    i * speed
+                    i * fatSpeed
                 );
 
                 yield return new WaitForEndOfFrame();
@@ -51,7 +51,7 @@ public class PingPong : BossController
                 dieTransform.localScale = Vector3.Lerp(
                     dieTransform.localScale,
                     new Vector3(1, 1, 1),
-                    i * speed
+                    i * fatSpeed
                 );
 
                 yield return new WaitForEndOfFrame();

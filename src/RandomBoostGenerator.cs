@@ -23,9 +23,8 @@ public class RandomBoostGenerator : MonoBehaviour
 
     public void randomizeBoost()
     {
-        // The pre-increment makes the upper bound exclusive-safe: with lastOpenedBoost 2 the
-        // result is 0 to 2. Every call raises the bound by one more.
-        randomBoost = UnityEngine.Random.Range(0, ++lastOpenedBoost);
+        // The upper bound is exclusive, so with lastOpenedBoost 2 the result is 0 to 2.
+        randomBoost = UnityEngine.Random.Range(0, lastOpenedBoost + 1);
     }
 
     private void OnEnable()

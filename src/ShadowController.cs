@@ -119,10 +119,10 @@ public class ShadowController : MonoBehaviour {
     }
 
     /// <summary>
-    /// A newly gained boost is enabled at once unless a boost is running.
+    /// A newly gained boost is enabled at once unless a boost, injury or swallow is running.
     /// </summary>
     public void plusOneShodowUnblock(int i) {
-        if (!isBoostActiveNow) {
+        if (!isBoostActiveNow && !isTravmNow && !isZaglotActiveNow) {
             unblockOneButton(i);
         }
     }

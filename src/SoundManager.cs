@@ -77,8 +77,7 @@ public class SoundManager : MonoBehaviour
         float randomPitch = Random.Range(lowPitchRange, highPitchRange);
 
         efxSource.pitch = randomPitch;
-        efxSource.clip = clips[randomIndex];
-        efxSource.Play();
+        efxSource.PlayOneShot(clips[randomIndex], effectVolume);
     }
 
     //called on each scene loading

@@ -110,7 +110,7 @@ public class WaveMover : MonoBehaviour
                 yield return new WaitForEndOfFrame();
             }
         }
-        isMove = true;
+        isMoved = true;
     }
 
     // Move wave to one part (part is child of moveObj, parts are images)

@@ -30,7 +30,7 @@ public class WikiPresent : MonoBehaviour
 
                 Transform coin = Instantiate(coinsPrefab, gameObject.transform).transform;
                 Sequence seq = DOTween.Sequence();
-                seq.Append(coin.DOLocalMove(coin.position + new Vector3(0, 40, 0), 1f));
+                seq.Append(coin.DOLocalMove(coin.localPosition + new Vector3(0, 40, 0), 1f));
                 seq.Append(coin.gameObject.GetComponent<Image>().DOFade(0, 0.3f));
                 seq.AppendCallback(() =>
                 {

@@ -298,7 +298,7 @@ public class UIManagerScript : MonoBehaviour
         s.PrependInterval(0.1f);
         s.AppendCallback(() => bossText.gameObject.SetActive(true));
         s.Append(bossText.DOFade(1f, 1));
-        s.PrependInterval(0.5f);
+        s.AppendInterval(0.5f);
         s.Append(bossText.DOFade(0f, 1));
         s.AppendCallback(() => bossText.gameObject.SetActive(false));
     }
@@ -867,7 +867,9 @@ public class UIManagerScript : MonoBehaviour
     public void heinz()
     {
         SoundManager.instance.PlaySingle(player.soundsBuffDebuff.heinz);
-        heinzCoroutine = StartCoroutine(startHeinz());
+        // Another running boost keeps pepper from starting, and then the handle stays as it was.
+        if (!isBoostActiveNow)
+            heinzCoroutine = StartCoroutine(startHeinz());
     }
 
     public void fishNet()

@@ -373,6 +373,10 @@ namespace UnityStub
         {
             foreach (var c in coroutines) if (c.owner == owner && c.routine == e) c.done = true;
         }
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (var c in coroutines) if (c.owner == owner && c.methodName == methodName) c.done = true;
+        }
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var c in coroutines) if (ReferenceEquals(c.owner, owner)) c.done = true;

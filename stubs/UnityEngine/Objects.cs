@@ -129,8 +129,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.FindMethod(GetType(), methodName, 0);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
+            var c = m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
+            if (c != null) c.methodName = methodName;
+            return c;
         }
+        /// <summary>Stops the coroutines started by this name.</summary>
+        public void StopCoroutine(string methodName) => Engine.StopCoroutine(this, methodName);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
