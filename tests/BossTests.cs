@@ -70,6 +70,29 @@ public class BossTests : World
     }
 
     [Fact]
+    public void HorizontalBossKeepsDodgingTheJumpingWormToTheEnd()
+    {
+        Saved(64, 16, 16);
+        var host = Playing(0, true);
+        Worm.isGodMode = true;
+        float last = Time.time;
+        for (int i = 0; i < 120 && Time.timeScale > 0; i++)
+        {
+            if (host.Run("wait 0.5").Contains("jump")) last = Time.time;
+            if (i % 3 == 0) host.Run("tap 5 4");
+            Assert.True(Time.time - last < 6, "no dodge since " + last);
+        }
+    }
+
+    [Fact]
+    public void CatStartsAtARandomPlace()
+    {
+        Saved(64, 16, 16);
+        ToLevel(4, true);
+        Assert.NotEqual(0f, At("Boss4/Body").transform.position.x);
+    }
+
+    [Fact]
     public void GeneratorAddsACopyAtEachQuarterOfTheClock()
     {
         Saved(64, 16, 16);

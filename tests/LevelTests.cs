@@ -32,6 +32,7 @@ public class LevelTests : World
         Saved(5);
         var host = ToLevel(5);
         Assert.NotNull(At("Canvas/StartPanel/BoostImage"));
+        Assert.True(At("Cord/LastJoint").transform.position.y < At("Cord").transform.position.y - 5);
         float fill = At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount;
         host.Run("wait 1");
         Assert.Equal(fill, At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount);
@@ -307,6 +308,23 @@ public class LevelTests : World
         host.Run("click Canvas/Boosts/Pepper");
         Assert.Equal(0.3f, (float)Worm.energyInc, 4);
         Assert.Equal(Player.Effect.Heinz, Worm.currentAnim);
+    }
+
+    [Fact]
+    public void BackgroundSpawnedOneAndAHalfBordersOutStillCrosses()
+    {
+        Saved(5);
+        var host = Playing(5);
+        var back = At("BackManager").GetComponent<BackManager>();
+        var weed = At("BackManager/Back0(Clone)") ?? Object.Instantiate(back.transform.GetChild(0).gameObject, back.transform);
+        weed.SetActive(true);
+        float border = Camera.main.ViewportToWorldPoint(Vector2.right).x;
+        weed.transform.position = new Vector3(border + border / 2, 0, 0);
+        var cross = typeof(BackManager).GetMethod("translateStraight", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        back.StartCoroutine((System.Collections.IEnumerator)cross.Invoke(back, new object[] { weed.transform, 0, Vector3.left, true }));
+        host.Run("wait 2");
+        Assert.True(weed.activeSelf);
+        Assert.Equal(border * 1.5f - 2, weed.transform.position.x, 1);
     }
 
     static readonly Color Grey = new Color(0.4f, 0.4f, 0.4f, 1);

@@ -123,7 +123,9 @@ public class MapTests : World
         Assert.Null(At(Content + "Level0/Presents/Present2/Gift"));
         host.Run("click " + Content + "Level0/Presents/Present0/Gift");
         Assert.Equal(1, Saver.babah);
-        host.Run("wait 2");
+        host.Run("wait 1.1");
+        Assert.Equal(new Vector3(0, 40, 0), At(Content + "Level0/Presents/Present0/MapPresent0(Clone)").transform.localPosition);
+        host.Run("wait 1");
         Assert.Null(At(Content + "Level0/Presents/Present0"));
         Assert.Contains("\"isGetted\":true", File.ReadAllText(Path.Combine(DataDir, "MapPresentData.bin")));
 

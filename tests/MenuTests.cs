@@ -15,6 +15,7 @@ public class MenuTests : World
         string output = host.TakeOutput() + host.Run("wait 4");
         Assert.Contains("AppsFlyer: LaunchGame Nothing", output);
         Assert.Equal("Menu", Engine.activeScene);
+        Assert.True(At("Loader/FirstWave").GetComponent<WaveMover>().isMoved);
         Assert.Equal("0", TextAt("CanvasLogo/Score"));
         Assert.Equal(1000, Saver.money);
         Assert.Equal("1.0", (string)Saver.version);
