@@ -71,9 +71,9 @@ public class Purchaser : MonoBehaviour, IStoreListener {
                         //to parse the entire html document feel free to 
                         //adjust (probably stay under 300)
                         char[] cs = new char[80];
-                        int count = reader.Read(cs, 0, cs.Length);
-                        for (int i = 0; i < count; i++) {
-                            html += cs[i];
+                        reader.Read(cs, 0, cs.Length);
+                        foreach (char ch in cs) {
+                            html += ch;
                         }
                     }
                 }
