@@ -316,8 +316,7 @@ public class LevelTests : World
         Saved(5);
         var host = Playing(5);
         var back = At("BackManager").GetComponent<BackManager>();
-        var weed = At("BackManager/Back0(Clone)") ?? Object.Instantiate(back.transform.GetChild(0).gameObject, back.transform);
-        weed.SetActive(true);
+        var weed = new GameObject("Weed");
         float border = Camera.main.ViewportToWorldPoint(Vector2.right).x;
         weed.transform.position = new Vector3(border + border / 2, 0, 0);
         var cross = typeof(BackManager).GetMethod("translateStraight", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
