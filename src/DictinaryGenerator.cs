@@ -31,24 +31,24 @@ public static class DictinaryGenerator
             {
                 for (int j = 0; j < _levels[i].fishes.Length; ++j)
                 {
-                    if (!dick.ContainsKey(_levels[i].fishes[j].prefab.name))
-                        dick.Add(_levels[i].fishes[j].prefab.name, i);
+                    if (!fishLevels.ContainsKey(_levels[i].fishes[j].prefab.name))
+                        fishLevels.Add(_levels[i].fishes[j].prefab.name, i);
                 }
             }
         }
-        saveDick();
-        return dick;
+        saveFishLevels();
+        return fishLevels;
     }
 
     // записывает словарь в файл
-    private static void saveDick()
+    private static void saveFishLevels()
     {
         string path_tmp = "Assets/My/Resources/MapData.txt";
         StreamWriter sw_tmp = new StreamWriter(path_tmp, false);
 
-        sw_tmp.WriteLine(dick.Count.ToString());
+        sw_tmp.WriteLine(fishLevels.Count.ToString());
 
-        foreach (var item in dick)
+        foreach (var item in fishLevels)
         {
             sw_tmp.WriteLine(item.Key);
             sw_tmp.WriteLine(item.Value);
@@ -57,7 +57,7 @@ public static class DictinaryGenerator
         sw_tmp.Close();
     }
 
-    private static Dictionary<string, int> dick = new Dictionary<string, int>();
+    private static Dictionary<string, int> fishLevels = new Dictionary<string, int>();
 
     public static void print()
     {
@@ -68,7 +68,7 @@ public static class DictinaryGenerator
         else
         {
             Debug.Log("------s------");
-            foreach (var item in dick)
+            foreach (var item in fishLevels)
             {
                 Debug.Log(item.Key + ": " + item.Value);
             }

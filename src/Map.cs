@@ -23,7 +23,7 @@ public class Map : MonoBehaviour
     [SerializeField] private GameObject wikiPresent;
     private GameObject activePopup;
     [SerializeField] private Transform content; //Content объект
-    private Dictionary<string, int> dick;
+    private Dictionary<string, int> fishLevels;
     [SerializeField] private float sizeFishes = 1.3f;
     [SerializeField] private RectTransform openedFish;
     [SerializeField] private RectTransform wikiButton;
@@ -266,12 +266,12 @@ public class Map : MonoBehaviour
         obj.GetChild(3).gameObject.SetActive(true);
     }
 
-    void loadDickFromTxt()
+    void loadFishLevelsFromTxt()
     {
         TextAsset textAsset = Resources.Load<TextAsset>(@"MapData");
         string[] lineList = textAsset.text.Split(new[] { "\n", "\r\n" }, System.StringSplitOptions.RemoveEmptyEntries); //разделяем построчно
 
-        dick = new Dictionary<string, int>();
+        fishLevels = new Dictionary<string, int>();
         // The first line is skipped; after it, lines come in pairs of name then level index. An
         // odd count of remaining lines makes the last read run past the array.
         for (int i = 1; i < lineList.Length; i+=2)
@@ -279,21 +279,21 @@ public class Map : MonoBehaviour
             int k = int.Parse(lineList[i+1]);
             // Each level index may hold only one creature; a repeated index is logged and its
             // entry dropped.
-            if (!dick.ContainsValue(k))
-                dick.Add(lineList[i], k);
+            if (!fishLevels.ContainsValue(k))
+                fishLevels.Add(lineList[i], k);
             else
                 Debug.LogError("error for Dev: " + lineList[i] + " " + k);
         }
     }
 
     private void createFishes() {
-        loadDickFromTxt();
-        if (dick.Count == 0) {
-            Debug.Log("dick.Count error");
+        loadFishLevelsFromTxt();
+        if (fishLevels.Count == 0) {
+            Debug.Log("fishLevels.Count error");
             return;
         }
 
-        foreach (KeyValuePair<string, int> par in dick) {
+        foreach (KeyValuePair<string, int> par in fishLevels) {
             int i = par.Value;
             // The level index maps to episode i / 4 and slot i % 4, so index 9 is episode 2, slot
             // 1.
@@ -324,11 +324,11 @@ public class Map : MonoBehaviour
         for (int i = 0; i < contentWiKi.childCount; ++i)
         {
             Transform obj = contentWiKi.GetChild(i);
-            if (dick.ContainsKey(obj.name))
+            if (fishLevels.ContainsKey(obj.name))
             {
                 Text text = obj.GetChild(5).gameObject.GetComponent<Text>();
-                text.text = LocalizationManager.GetTermTranslation("Common/lb_wikiLvl").Replace("{0}", (dick[obj.name] + 1).ToString());
-                if (dick[obj.name] < Saver.progressCount)
+                text.text = LocalizationManager.GetTermTranslation("Common/lb_wikiLvl").Replace("{0}", (fishLevels[obj.name] + 1).ToString());
+                if (fishLevels[obj.name] < Saver.progressCount)
                 {
                     unlockItemWiki(obj);
                     t = obj;
@@ -479,7 +479,7 @@ public class Map : MonoBehaviour
         addDefoldInfo();
 
         Saver.newLabelCount = 0;
-        foreach (KeyValuePair<string, int> par in dick)
+        foreach (KeyValuePair<string, int> par in fishLevels)
         {
             string name = char.IsDigit(par.Key[par.Key.Length - 2]) ? (par.Key.Insert(par.Key.Length - 2, "_")) : (par.Key.Insert(par.Key.Length - 1, "_"));
             ItemInfo.addItem(name, OpenStatus.OpenFirst, OpenStatus.Open, ItemType.Fish); //костыль для определения "B_AG_0EX" или "B_B_XX"
