@@ -30,7 +30,7 @@ public class EnemyGeneration : MonoBehaviour
 
     private List<int> list;
 
-    private float kostil;
+    private float fishZ;
 
     private float maxY;
     private float minY;
@@ -118,14 +118,14 @@ public class EnemyGeneration : MonoBehaviour
 
         // Each fish gets a slightly different z, cycling from 0 up to 5 in 0.1 steps, so
         // overlapping sprites keep a stable draw order.
-        kostil += 0.1f;
-        if (kostil > 5)
+        fishZ += 0.1f;
+        if (fishZ > 5)
         {
-            kostil = 0;
+            fishZ = 0;
         }
         // Spawns just beyond the chosen edge by one eighth of its x, so the fish enters from
         // off-screen.
-        var pos = new Vector3(constBorder + (constBorder / 8), getRandomY(), kostil);
+        var pos = new Vector3(constBorder + (constBorder / 8), getRandomY(), fishZ);
         fish.transform.position = pos;
 
         /*рыба будет двигаться вправо,если она слева на экране,
@@ -192,7 +192,7 @@ public class EnemyGeneration : MonoBehaviour
     /// Same spawn loop but with no start delay and no reshuffle; it reuses the list left by the
     /// last startGen.
     /// </summary>
-    private IEnumerator kostilGenAtTime()
+    private IEnumerator restartGenAtTime()
     {
         for (int count = 0; count < list.Count; count++)
         {
@@ -212,9 +212,9 @@ public class EnemyGeneration : MonoBehaviour
         }
     }
 
-    public void kostilStartGen()
+    public void restartGen()
     {
-        StartCoroutine(kostilGenAtTime());
+        StartCoroutine(restartGenAtTime());
     }
 
 

@@ -136,14 +136,14 @@ public class Shop : MonoBehaviour {
         upgradeText.SetActive(true);
         gray.SetActive(true);
 
-        int kostil = 0;
+        int tapFlag = 0;
         Button button = gray.GetComponent<Button>();
         button.onClick.AddListener(() => {
-            kostil++;
+            tapFlag++;
         });
 
         yield return new WaitWhile(() => {
-            return kostil == 0;
+            return tapFlag == 0;
         });
 
 

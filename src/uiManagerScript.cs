@@ -371,14 +371,14 @@ public class UIManagerScript : MonoBehaviour
                 // Gameplay freezes while the gift is shown. finallyC runs on real time, so it
                 // still animates, and the time scale is set back to 1 afterwards.
                 Time.timeScale = 0;
-                int kostil = 0;
+                int tapFlag = 0;
                 // A new listener is added each time one of these levels runs, and the counter is
                 // captured by the closure. Any click on the gift releases the wait below.
                 present.onClick.AddListener(() => {
-                     kostil++;
+                     tapFlag++;
                 });
                     present.gameObject.SetActive(true);
-                    yield return new WaitWhile(() => kostil == 0);
+                    yield return new WaitWhile(() => tapFlag == 0);
                     present.gameObject.SetActive(false);
                     _openBoost(0);
                     yield return finallyC(0);
@@ -389,7 +389,7 @@ public class UIManagerScript : MonoBehaviour
                 isTutorActive = true;
                 boostTutor.startTutor(0);
 
-                enemyGeneration.kostilStartGen();
+                enemyGeneration.restartGen();
                 openAllBoost();
 
                 yield return new WaitWhile(() => timerBar.fillAmount > 0.01f);
@@ -412,12 +412,12 @@ public class UIManagerScript : MonoBehaviour
                 Time.timeScale = 0;
 
 
-                kostil = 0;
+                tapFlag = 0;
                 present.onClick.AddListener(() => {
-                    kostil++;
+                    tapFlag++;
                 });
                 present.gameObject.SetActive(true);
-                yield return new WaitWhile(() => kostil == 0);
+                yield return new WaitWhile(() => tapFlag == 0);
                 present.gameObject.SetActive(false);
                 _openBoost(4);
                 yield return finallyC(4);
@@ -439,12 +439,12 @@ public class UIManagerScript : MonoBehaviour
                 yield return new WaitForSeconds(0.1f);
                 Time.timeScale = 0;
 
-                kostil = 0;
+                tapFlag = 0;
                 present.onClick.AddListener(() => {
-                    kostil++;
+                    tapFlag++;
                 });
                 present.gameObject.SetActive(true);
-                yield return new WaitWhile(() => kostil == 0);
+                yield return new WaitWhile(() => tapFlag == 0);
                 present.gameObject.SetActive(false);
                 _openBoost(1);
                 yield return finallyC(1);
@@ -462,12 +462,12 @@ public class UIManagerScript : MonoBehaviour
                 yield return new WaitWhile(() => player.isZaglotActiveNow);
                 yield return new WaitForSeconds(0.1f);
                 Time.timeScale = 0;
-                kostil = 0;
+                tapFlag = 0;
                 present.onClick.AddListener(() => {
-                    kostil++;
+                    tapFlag++;
                 });
                 present.gameObject.SetActive(true);
-                yield return new WaitWhile(() => kostil == 0);
+                yield return new WaitWhile(() => tapFlag == 0);
                 present.gameObject.SetActive(false);
                 _openBoost(2);
                 yield return finallyC(2);
@@ -492,16 +492,16 @@ public class UIManagerScript : MonoBehaviour
                 yield return new WaitForSeconds(0.1f);
                 Time.timeScale = 0;
 
-                kostil = 0;
+                tapFlag = 0;
                 present.onClick.AddListener(() => {
-                    kostil++;
+                    tapFlag++;
                 });
                 present.gameObject.SetActive(true);
-                yield return new WaitWhile(() => kostil == 0);
+                yield return new WaitWhile(() => tapFlag == 0);
                 present.gameObject.SetActive(false);
                 _openBoost(3);
                 yield return finallyC(3);
-                enemyGeneration.kostilStartGen();
+                enemyGeneration.restartGen();
                 boostTutor.gameObject.SetActive(true);
                 isTutorActive = true;
                 boostTutor.startTutor(3);
