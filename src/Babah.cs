@@ -166,11 +166,11 @@ public class Babah : MonoBehaviour
                 arr[i].gameObject.tag = "Untagged";
                 // A negative x scale means the fish faced the other way; the skeleton is mirrored
                 // to match.
-                var f = arr[i].gameObject.transform.localScale.x < 0;
+                var isMirrored = arr[i].gameObject.transform.localScale.x < 0;
                 Destroy(arr[i].gameObject);
                 // The position is read after Destroy, which still works because Unity destroys the
                 // object only at the end of the frame.
-                StartCoroutine(skeletonsDown(UnityEngine.Random.Range(0,4), arr[i].gameObject.transform.position, 0.1f, skeletonSpeed, f));
+                StartCoroutine(skeletonsDown(UnityEngine.Random.Range(0,4), arr[i].gameObject.transform.position, 0.1f, skeletonSpeed, isMirrored));
 
                 killCount += 1;
             }

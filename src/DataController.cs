@@ -212,10 +212,10 @@ public class DataController : MonoBehaviour
             {
                 if (Saver.boostProgressIntValue(i) == -1)
                     continue;
-                int tmp = Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(i), i];
-                if (tmp != 0)
+                int price = Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(i), i];
+                if (price != 0)
                 {
-                    boostLevelUpCount[i].text = tmp.ToString();
+                    boostLevelUpCount[i].text = price.ToString();
                 }
                 else
                 {
@@ -457,18 +457,18 @@ public class DataController : MonoBehaviour
     public void addBoostLevel(int i)
     {
         SoundManager.instance.PlaySingle(SoundManager.instance.buttonSounds[0]);
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tmp = Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(i), i];
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredInt price = Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(i), i];
 
         if (Saver.boostProgressIntValue(i) < 7)
         {
-            if (Saver.money - (int)(tmp) >= 0)
+            if (Saver.money - (int)(price) >= 0)
             {
                 _addBoostProgress(i);
-                Saver.money -= (int)(tmp);
+                Saver.money -= (int)(price);
 
-                CodeStage.AntiCheat.ObscuredTypes.ObscuredInt tmp2 =
+                CodeStage.AntiCheat.ObscuredTypes.ObscuredInt nextPrice =
                     Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(i), i];
-                if ((int)tmp2 == 0)
+                if ((int)nextPrice == 0)
                 {
                     boostLevelUpCount[i].text = I2.Loc.LocalizationManager.GetTermTranslation("Common/lb_max");
                     boostLevelUpCount[i].fontSize -= 10;
@@ -476,7 +476,7 @@ public class DataController : MonoBehaviour
                 }
                 else
                 {
-                    boostLevelUpCount[i].text = tmp2.ToString();
+                    boostLevelUpCount[i].text = nextPrice.ToString();
                 }
             }
             else

@@ -43,18 +43,18 @@ public static class DictinaryGenerator
     // записывает словарь в файл
     private static void saveFishLevels()
     {
-        string path_tmp = "Assets/My/Resources/MapData.txt";
-        StreamWriter sw_tmp = new StreamWriter(path_tmp, false);
+        string path = "Assets/My/Resources/MapData.txt";
+        StreamWriter writer = new StreamWriter(path, false);
 
-        sw_tmp.WriteLine(fishLevels.Count.ToString());
+        writer.WriteLine(fishLevels.Count.ToString());
 
         foreach (var item in fishLevels)
         {
-            sw_tmp.WriteLine(item.Key);
-            sw_tmp.WriteLine(item.Value);
+            writer.WriteLine(item.Key);
+            writer.WriteLine(item.Value);
         }
 
-        sw_tmp.Close();
+        writer.Close();
     }
 
     private static Dictionary<string, int> fishLevels = new Dictionary<string, int>();

@@ -113,8 +113,8 @@ public class EnemyGeneration : MonoBehaviour
     {
         /*слева и справа - т.е. нерандомный берег(не левый или правый),
         с которого рыба появляется**/
-        var flag = (Random.Range(0, 2) == 0);
-        var constBorder = flag? leftBorder : rightBorder; 
+        var isFromLeft = (Random.Range(0, 2) == 0);
+        var constBorder = isFromLeft ? leftBorder : rightBorder; 
 
         // Each fish gets a slightly different z, cycling from 0 up to 5 in 0.1 steps, so
         // overlapping sprites keep a stable draw order.
@@ -130,13 +130,13 @@ public class EnemyGeneration : MonoBehaviour
 
         /*рыба будет двигаться вправо,если она слева на экране,
         или влево - если она появилась справа*/
-        if (!flag)
+        if (!isFromLeft)
         {
             // Subtracting twice the x scale negates it, flipping the fish to face left when it
             // starts on the right.
             fish.transform.localScale -= new Vector3(fish.transform.localScale.x * 2, 0, 0);
         }
-        fish.GetComponent<Rigidbody2D>().velocity = (flag?Vector2.right : Vector2.left) * _speedTypes[type];
+        fish.GetComponent<Rigidbody2D>().velocity = (isFromLeft ? Vector2.right : Vector2.left) * _speedTypes[type];
     }
 
     private IEnumerator genereteAtTime()
@@ -146,7 +146,7 @@ public class EnemyGeneration : MonoBehaviour
         {
             // Gap between spawns: gameTime divided by fish count, e.g. 60 seconds for 30 fish
             // gives one every 2 seconds.
-            float var = _gameTimer / list.Count;
+            float spawnDelay = _gameTimer / list.Count;
             var obj = Instantiate(_types[list[count]]);
             var objTransform = obj.transform;
 
@@ -161,7 +161,7 @@ public class EnemyGeneration : MonoBehaviour
             objTransform.parent = gameObject.transform;
             fishStart(obj, list[count]);
 
-            yield return new WaitForSeconds(var);
+            yield return new WaitForSeconds(spawnDelay);
         }
     }
 
@@ -196,7 +196,7 @@ public class EnemyGeneration : MonoBehaviour
     {
         for (int count = 0; count < list.Count; count++)
         {
-            float var = _gameTimer / list.Count;
+            float spawnDelay = _gameTimer / list.Count;
             var obj = Instantiate(_types[list[count]]);
             var objTransform = obj.transform;
             if (objTransform.localScale.x > 0)
@@ -208,7 +208,7 @@ public class EnemyGeneration : MonoBehaviour
             objTransform.parent = gameObject.transform;
             fishStart(obj, list[count]);
 
-            yield return new WaitForSeconds(var);
+            yield return new WaitForSeconds(spawnDelay);
         }
     }
 

@@ -391,10 +391,10 @@ public class Map : MonoBehaviour
         {
             for(int e = 0; e < 4; ++e)
             {
-                Transform tmp = level[i].transform.GetChild(e);
-                tmp.GetComponent<Button>().enabled = true;
-                tmp.GetChild(1).gameObject.SetActive(true);
-                tmp.GetChild(2).gameObject.SetActive(false);
+                Transform slot = level[i].transform.GetChild(e);
+                slot.GetComponent<Button>().enabled = true;
+                slot.GetChild(1).gameObject.SetActive(true);
+                slot.GetChild(2).gameObject.SetActive(false);
             }
         }
 
@@ -404,10 +404,10 @@ public class Map : MonoBehaviour
         int lvl = Saver.progressCount%4;
         for(int i = 0; i < lvl; ++i)
         {
-            Transform tmp = level[lvl16].transform.GetChild(i);
-            tmp.GetComponent<Button>().enabled = true;
-            tmp.GetChild(1).gameObject.SetActive(true);
-            tmp.GetChild(2).gameObject.SetActive(false);
+            Transform slot = level[lvl16].transform.GetChild(i);
+            slot.GetComponent<Button>().enabled = true;
+            slot.GetChild(1).gameObject.SetActive(true);
+            slot.GetChild(2).gameObject.SetActive(false);
         }
 
         for(int i = 0; i < Saver.bossCountOpened; ++i)
@@ -429,11 +429,11 @@ public class Map : MonoBehaviour
 
     void hightlightLastLevel()
     {
-        var tmp = Saver.progressCount;
-        var lvl16 = tmp / 4;
-        var lvl = tmp % 4;
+        var progress = Saver.progressCount;
+        var lvl16 = progress / 4;
+        var lvl = progress % 4;
 
-        if (tmp != 0)
+        if (progress != 0)
         {
             if (lvl == 0)
             {
@@ -441,16 +441,16 @@ public class Map : MonoBehaviour
                 // shifted up to its icon.
                 if (Saver.bossCountOpened > Saver.bossCountKilled)
                 {
-                    var x = _hightlightLastLevel(Saver.bossCountKilled, 4).transform;
-                    x.localPosition += new Vector3(0f, 584.19f, 0f);
+                    var bossLight = _hightlightLastLevel(Saver.bossCountKilled, 4).transform;
+                    bossLight.localPosition += new Vector3(0f, 584.19f, 0f);
                 } else
                 {
                     // At 64 every level is passed and nothing is lit.
-                    if (tmp != 64)
+                    if (progress != 64)
                         _hightlightLastLevel(lvl16, lvl);
                 }
             }
-            else if (tmp != 64)
+            else if (progress != 64)
             {
                 _hightlightLastLevel(lvl16, lvl);
             }

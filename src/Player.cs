@@ -490,13 +490,13 @@ public class Player : MonoBehaviour {
             if (obj.tag == "DropBoost") {
                 // A drop's first name character selects the boost; 6 means money instead of a
                 // boost item, and names not starting with a digit are left alone.
-                int rez;
-                if (int.TryParse(obj.gameObject.name[0].ToString(), out rez)) {
-                    if (rez == 6) {
+                int boostIndex;
+                if (int.TryParse(obj.gameObject.name[0].ToString(), out boostIndex)) {
+                    if (boostIndex == 6) {
                         UIManager.voiceAddMoney(5, 0.2f);
                         UIManager.showAddMoney(20, obj.gameObject.transform.position);
                     } else {
-                        UIManager.dataController.addBoostWithoutPrice(rez);
+                        UIManager.dataController.addBoostWithoutPrice(boostIndex);
                     }
                     Destroy(obj.gameObject);
                 }
