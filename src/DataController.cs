@@ -191,7 +191,7 @@ public class DataController : MonoBehaviour
         {
             for (int i = 0; i < boostProgressImg.Length; ++i)
             {
-                boostProgressImg[i].fillAmount = ((float)Saver.boostProgressIntValue(i)) / 7f;
+                boostProgressImg[i].fillAmount = Saver.boostProgressIntValue(i) / 7f;
             }
         }
         if (items != null)
@@ -451,7 +451,7 @@ public class DataController : MonoBehaviour
     private void _addBoostProgress(int i)
     {
         Saver.boostProgressIntValue(i, Saver.boostProgressIntValue(i) + 1);
-        boostProgressImg[i].fillAmount = ((float)Saver.boostProgressIntValue(i)) / 7f;
+        boostProgressImg[i].fillAmount = Saver.boostProgressIntValue(i) / 7f;
     }
 
     public void addBoostLevel(int i)
@@ -548,25 +548,25 @@ public class DataController : MonoBehaviour
         int buff = Saver.boostProgressIntValue(0); // babah
         if (buff != -1)
         {
-            babahScript.radius = (float)Saver.boostLevelMatrix[buff, 0];
+            babahScript.radius = Saver.boostLevelMatrix[buff, 0];
         }
 
         buff = Saver.boostProgressIntValue(1); // steroid
         if (buff != -1)
         {
-            UIManager.steroidTime = (float)Saver.boostLevelMatrix[buff, 1];
+            UIManager.steroidTime = Saver.boostLevelMatrix[buff, 1];
         }
 
         buff = Saver.boostProgressIntValue(2); // godMode
         if (buff != -1)
         {
-            UIManager.godModeTime = (float)Saver.boostLevelMatrix[buff, 2];
+            UIManager.godModeTime = Saver.boostLevelMatrix[buff, 2];
         }
 
         buff = Saver.boostProgressIntValue(3); // fishnet
         if (buff != -1)
         {
-            UIManager.fishNetTime = (float)Saver.boostLevelMatrix[buff, 3];
+            UIManager.fishNetTime = Saver.boostLevelMatrix[buff, 3];
         }
     }
 

@@ -182,7 +182,7 @@ public class Map : MonoBehaviour
     {
         level = new GameObject[4 * 4];
         for (int i = 0; i < 4 * 4; i++) {
-            level[i] = Instantiate(levelPref, content) as GameObject;
+            level[i] = Instantiate(levelPref, content);
             // Episodes are laid out 1920 apart, starting after a 3840 offset, so episode 3 sits at
             // 3*1920 + 3840 = 9600.
             level[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(1920 * i + 3840, 0);

@@ -15,7 +15,7 @@ public class Mark5 : MonoBehaviour
     private void Awake()
     {
         // The rate button shows only after at least 3 progress and only while unrated.
-        button.SetActive(!Saver.isRated && Saver.progressCount >= 3 ? true : false);
+        button.SetActive(!Saver.isRated && Saver.progressCount >= 3);
     }
 
     public void open()

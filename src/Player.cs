@@ -118,7 +118,7 @@ public class Player : MonoBehaviour {
     IEnumerator addEnergy() {
         while (true) {
             yield return new WaitForEndOfFrame();
-            progressEnergy.fillAmount += (float)energyInc * Time.deltaTime;
+            progressEnergy.fillAmount += energyInc * Time.deltaTime;
         }
     }
 
@@ -135,7 +135,7 @@ public class Player : MonoBehaviour {
     public void jumpToPoint(Vector2 point) {
         progressEnergy.fillAmount -= spendEnergeJump;
         Vector2 direction = point - (Vector2)playerTransform.position;
-        GetComponent<Rigidbody2D>().AddForce(direction.normalized * (float)Saver.playerForceJump, ForceMode2D.Impulse);
+        GetComponent<Rigidbody2D>().AddForce(direction.normalized * Saver.playerForceJump, ForceMode2D.Impulse);
         SoundManager.instance.PlaySingle(sounds.jump);
     }
 
@@ -154,7 +154,7 @@ public class Player : MonoBehaviour {
 			// exactly is refused; stunned or poisoned states also refuse jumps.
 			if (progressEnergy.fillAmount - spendEnergeJump > 0 && !isTravmNow()) {
                 progressEnergy.fillAmount -= spendEnergeJump;
-                rigidbody.AddForce(direction.normalized * (float)Saver.playerForceJump, ForceMode2D.Impulse);
+                rigidbody.AddForce(direction.normalized * Saver.playerForceJump, ForceMode2D.Impulse);
                 // A jump cost below 0.1 is taken as the steroid state and gets its own sound.
                 if (spendEnergeJump < 0.1f) {
                     SoundManager.instance.PlaySingle(sounds.jumpSteroid);
@@ -581,7 +581,7 @@ public class Player : MonoBehaviour {
         isGodMode = true;
         float totalTickTime = 1.5f;
         cage.SetActive(true);
-        yield return new WaitForSeconds((float)Saver.timeGodeModeAfterRespawn - totalTickTime);
+        yield return new WaitForSeconds(Saver.timeGodeModeAfterRespawn - totalTickTime);
 
         int countFinalTick = 4;
         float tickTime = totalTickTime / countFinalTick;

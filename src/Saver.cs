@@ -406,7 +406,7 @@ public static class Saver
     {
         get
         {
-            return (ObscuredBool)ObscuredPrefs.GetBool("isNeedDecreaseHeart", false);
+            return ObscuredPrefs.GetBool("isNeedDecreaseHeart", false);
         }
         set
         {
@@ -420,7 +420,7 @@ public static class Saver
     {
         get
         {
-            return ObscuredPrefs.GetInt("isSound", 0) == 1 ? true : false;
+            return ObscuredPrefs.GetInt("isSound", 0) == 1;
         }
         set
         {
@@ -433,7 +433,7 @@ public static class Saver
     {
         get
         {
-            return ObscuredPrefs.GetInt("isVibration", 0) == 1 ? true : false;
+            return ObscuredPrefs.GetInt("isVibration", 0) == 1;
         }
         set
         {
@@ -445,7 +445,7 @@ public static class Saver
     {
         get
         {
-            return ObscuredPrefs.GetInt("isMusic", 0) == 1 ? true : false;
+            return ObscuredPrefs.GetInt("isMusic", 0) == 1;
         }
         set
         {
@@ -474,7 +474,7 @@ public static class Saver
     {
         get
         {
-            return ObscuredPrefs.GetInt("isEvets", 0) == 1 ? true : false;
+            return ObscuredPrefs.GetInt("isEvets", 0) == 1;
         }
         set
         {

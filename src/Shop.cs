@@ -120,7 +120,7 @@ public class Shop : MonoBehaviour {
 
         int moneyPlus = 0;
         try {
-            moneyPlus = (int)Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(0), 0];
+            moneyPlus = Saver.boostLevelUpPriceMatrix[Saver.boostProgressIntValue(0), 0];
         } catch (System.Exception) {
         }
         Debug.Log("add money: " + moneyPlus.ToString());

@@ -307,12 +307,12 @@ public static class ItemInfo
 
     public static bool isNext()
     {
-        return (currentItem + 1 <= list.Count - 1) ? true : false;
+        return currentItem + 1 <= list.Count - 1;
     }
 
     public static bool isPrev()
     {
-        return (currentItem - 1 >= 0) ? true : false;
+        return currentItem - 1 >= 0;
     }
 
 }

@@ -308,7 +308,7 @@ public class UIManagerScript : MonoBehaviour
         // A boost shows once the current level is past its unlock level. Exactly five slots are
         // checked, so boosts and Saver.openBoost need at least five entries.
         for (int i = 0; i < 5; i++)
-            if (Saver.currentLevel > (int)Saver.openBoost[i])
+            if (Saver.currentLevel > Saver.openBoost[i])
                 boosts[i].SetActive(true);
     }
 
@@ -316,7 +316,7 @@ public class UIManagerScript : MonoBehaviour
     {
         // Boss levels map to regular levels: boss n covers up to level (n+1)*4-1. For example,
         // boss 0 unlocks boosts whose unlock level is below 3.
-        if ((Saver.currentLevel + 1) * 4 - 1 > (int)Saver.openBoost[i])
+        if ((Saver.currentLevel + 1) * 4 - 1 > Saver.openBoost[i])
             boosts[i].SetActive(true);
     }
 
@@ -787,7 +787,7 @@ public class UIManagerScript : MonoBehaviour
         // ----------------------------------
         isBoostActiveNow = true;
         var curNet = Instantiate(net);
-        bool isRight = UnityEngine.Random.Range(0, 2) == 0 ? true : false;
+        bool isRight = UnityEngine.Random.Range(0, 2) == 0;
         // Mirrors the net horizontally by flipping the sign of its x scale.
         if (isRight)
             curNet.transform.localScale -= new Vector3(curNet.transform.localScale.x * 2, 0, 0);
@@ -842,7 +842,7 @@ public class UIManagerScript : MonoBehaviour
         var curInc = player.energyInc;
         // Pepper scales energy gain by heinzK. The original rate is kept in a local and put back
         // at the end, so another change to energyInc made during the boost is overwritten.
-        player.energyInc = (float)curInc * heinzK;
+        player.energyInc = curInc * heinzK;
         // Player anim
         player.animEnable(Player.Effect.Heinz);
         // Start showing boost time
@@ -915,10 +915,10 @@ public class UIManagerScript : MonoBehaviour
     {
         // A repeat needs more than a quarter heart when this attempt still owes one, or more than
         // 0.1 when it has already been paid. Otherwise the health panel opens.
-        if ((Saver.hearts > 0.25f && (bool)Saver.isNeedDecreaseHeart) ||
-            (Saver.hearts > 0.1 && !((bool)Saver.isNeedDecreaseHeart)))
+        if ((Saver.hearts > 0.25f && Saver.isNeedDecreaseHeart) ||
+            (Saver.hearts > 0.1 && !Saver.isNeedDecreaseHeart))
         {
-            if((bool)Saver.isNeedDecreaseHeart)
+            if(Saver.isNeedDecreaseHeart)
             {
                 Saver.isNeedDecreaseHeart = false;
                 Saver.decHearts();
@@ -945,7 +945,7 @@ public class UIManagerScript : MonoBehaviour
 
     public void loadMap()
     {
-        if((bool)Saver.isNeedDecreaseHeart)
+        if(Saver.isNeedDecreaseHeart)
         {
             Saver.isNeedDecreaseHeart = false;
             Saver.decHearts();
