@@ -19,7 +19,7 @@ public class BossesGenerator : MonoBehaviour
         {
             if (UIManager.curLevelProgress() < partOfTimer)
             {
-                GameObject newBoss = Instantiate(prefabBoss, gameObject.transform);
+                Instantiate(prefabBoss, gameObject.transform);
                 break;
             }
             else

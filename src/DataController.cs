@@ -79,7 +79,7 @@ public class DataController : MonoBehaviour
         {
             specialBoostCount[2].text = toFormatK(value, 100000);
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
     }
@@ -90,7 +90,7 @@ public class DataController : MonoBehaviour
         {
             specialBoostCount[1].text = value.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
             Debug.Log("changeHealth error");
         }
@@ -102,7 +102,7 @@ public class DataController : MonoBehaviour
         {
             specialBoostCount[0].text = value.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
             Debug.Log("heinzChange error");
         }
@@ -118,7 +118,7 @@ public class DataController : MonoBehaviour
         {
             boostCont[0].text = value.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
         if (shadowController != null)
@@ -133,7 +133,7 @@ public class DataController : MonoBehaviour
         {
             boostCont[1].text = Saver.steroid.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
         if (shadowController != null)
@@ -148,7 +148,7 @@ public class DataController : MonoBehaviour
         {
             boostCont[2].text = value.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
         if (shadowController != null)
@@ -163,7 +163,7 @@ public class DataController : MonoBehaviour
         {
             boostCont[3].text = value.ToString();
         }
-        catch (System.Exception e)
+        catch (System.Exception)
         {
         }
         if (shadowController != null)

@@ -363,8 +363,7 @@ public class Map : MonoBehaviour
             if (state.mapStatus == OpenStatus.Open)
             {
                 GameObject obj = Instantiate(wikiPresent, t);
-                var wikiPresent2 = obj.GetComponent<WikiPresent>();
-                wikiPresent2.fishID = filterName;
+                obj.GetComponent<WikiPresent>().fishID = filterName;
                 // Only the first entry with a gift sets the scroll position.
                 if (!isExistTreasure)
                 {

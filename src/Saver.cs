@@ -209,10 +209,8 @@ public static class Saver
     {
         get
         {
-            System.DateTime obscuredTime = new System.DateTime(ObscuredPrefs.GetInt("Year", 1), ObscuredPrefs.GetInt("Month", 1), ObscuredPrefs.GetInt("Day", 1),
+            return new System.DateTime(ObscuredPrefs.GetInt("Year", 1), ObscuredPrefs.GetInt("Month", 1), ObscuredPrefs.GetInt("Day", 1),
             ObscuredPrefs.GetInt("Hour", 0), ObscuredPrefs.GetInt("Minute", 0), ObscuredPrefs.GetInt("Second", 0));
-
-            return obscuredTime;
         }
         set
         {
@@ -229,10 +227,8 @@ public static class Saver
     {
         get
         {
-            System.DateTime obscuredTime = new System.DateTime(ObscuredPrefs.GetInt("YearCooldown", 1), ObscuredPrefs.GetInt("MonthCooldown", 1), ObscuredPrefs.GetInt("DayCooldown", 1),
+            return new System.DateTime(ObscuredPrefs.GetInt("YearCooldown", 1), ObscuredPrefs.GetInt("MonthCooldown", 1), ObscuredPrefs.GetInt("DayCooldown", 1),
             ObscuredPrefs.GetInt("HourCooldown", 0), ObscuredPrefs.GetInt("MinuteCooldown", 0), ObscuredPrefs.GetInt("SecondCooldown", 0));
-
-            return obscuredTime;
         }
         set
         {

@@ -83,7 +83,6 @@ public class VoidGenerator : MonoBehaviour
         );
 
         var dist = rightBorder * 1.3f;
-        var distOffColider = 0.8 * rightBorder;
 
         while (true)
         {

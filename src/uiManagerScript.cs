@@ -704,8 +704,7 @@ public class UIManagerScript : MonoBehaviour
         }
         // When the timer runs out, the label goes back to showing how many of the boost are in
         // stock.
-        var count = Saver.heinz;
-        t.text = count.ToString();
+        t.text = Saver.heinz.ToString();
     }
 
     private IEnumerator showBoostTime(Text t, float nowTime, float boostTime, int boost)
@@ -717,8 +716,7 @@ public class UIManagerScript : MonoBehaviour
             t.text = tempStr.Length > 2 ? tempStr : tempStr + ".0";
             yield return new WaitForEndOfFrame();
         }
-        var count = Saver.getBoostCount(boost);
-        t.text = count.ToString();
+        t.text = Saver.getBoostCount(boost).ToString();
     }
 
     private IEnumerator startGodMode()
