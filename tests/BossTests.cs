@@ -7,7 +7,7 @@ using Xunit;
 public class BossTests : World
 {
     [Fact]
-    public void J15_BossPlaysItsMusicAndTitleSweepsAndSurvivingWins()
+    public void BossPlaysItsMusicAndTitleSweepsAndSurvivingWins()
     {
         Saved(4, 1, 0);
         var host = ToLevel(0, true);

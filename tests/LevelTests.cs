@@ -27,7 +27,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J11_StartPanelThenFishJumpsAndEnergy()
+    public void StartPanelThenFishJumpsAndEnergy()
     {
         Saved(5);
         var host = ToLevel(5);
@@ -63,7 +63,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J11_CoinDropWinX2PauseAndMap()
+    public void CoinDropWinX2PauseAndMap()
     {
         Saved(5);
         ItemInfo.addItem("Travm_T", OpenStatus.OpenFirst, OpenStatus.Close, ItemType.Fish);
@@ -110,7 +110,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J12_SpinyFishCarriesTheWormOffThenReviveWithHealth()
+    public void SpinyFishCarriesTheWormOffThenReviveWithHealth()
     {
         Saved(5);
         var host = Playing(5);
@@ -156,7 +156,7 @@ public class LevelTests : World
     [InlineData("TravmT", Player.Effect.Toxin)]
     [InlineData("TravmI", Player.Effect.Ice)]
     [InlineData("TravmF", Player.Effect.Fire)]
-    public void J13_InjuryLocksJumpsAndBoostsForAGrowingTime(string fish, Player.Effect effect)
+    public void InjuryLocksJumpsAndBoostsForAGrowingTime(string fish, Player.Effect effect)
     {
         Saved(20, 5, 5);
         Saver.steroid = 1;
@@ -174,7 +174,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J13_SwallowFreedByEnoughTapsAndCarriedOffWithTooFew()
+    public void SwallowFreedByEnoughTapsAndCarriedOffWithTooFew()
     {
         Saved(5);
         Saver.isTutorEnd = 2;
@@ -197,7 +197,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J13_FirstSwallowShowsTheTapHintAndANearMissIsPraised()
+    public void FirstSwallowShowsTheTapHintAndANearMissIsPraised()
     {
         Saved(5);
         var host = Playing(5);
@@ -216,7 +216,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J14_DynamiteDraggedOntoFishKillsThemAndPays()
+    public void DynamiteDraggedOntoFishKillsThemAndPays()
     {
         Saved(5);
         Saver.babah = 1;
@@ -248,7 +248,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J14_SteroidMakesJumpsFreeAndLocksTheOtherButtons()
+    public void SteroidMakesJumpsFreeAndLocksTheOtherButtons()
     {
         Saved(13, 3, 3);
         Saver.steroid = 1;
@@ -268,7 +268,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J14_CageMakesTheWormUntouchable()
+    public void CageMakesTheWormUntouchable()
     {
         Saved(13, 3, 3);
         Saver.godeMode = 1;
@@ -282,7 +282,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J14_NetDropsCatchesFishAndLiftsThemAway()
+    public void NetDropsCatchesFishAndLiftsThemAway()
     {
         Saved(17, 4, 4);
         Saver.net = 1;
@@ -299,7 +299,7 @@ public class LevelTests : World
     }
 
     [Fact]
-    public void J14_PepperSpeedsUpEnergyAndAnEmptyBoostIsLocked()
+    public void PepperSpeedsUpEnergyAndAnEmptyBoostIsLocked()
     {
         Saved(5);
         Saver.heinz = 1;

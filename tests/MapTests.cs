@@ -12,7 +12,7 @@ public class MapTests : World
     static bool Enabled(string path) => At(path).GetComponent<Button>().enabled;
 
     [Fact]
-    public void J6_LevelsBossesAndSilhouettesFollowProgressAndALevelStarts()
+    public void LevelsBossesAndSilhouettesFollowProgressAndALevelStarts()
     {
         Saved(5, 1);
         var host = ToMap();
@@ -49,7 +49,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J6_NoHeartsShowsTheHealthPanelAndHealthOrAnAdRefills()
+    public void NoHeartsShowsTheHealthPanelAndHealthOrAnAdRefills()
     {
         var host = ToMap();
         for (int i = 0; i < 5; i++) Saver.decHearts();
@@ -62,7 +62,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J6_AdHeartBuyPopupAndShop()
+    public void AdHeartBuyPopupAndShop()
     {
         var host = ToMap();
         for (int i = 0; i < 5; i++) Saver.decHearts();
@@ -84,7 +84,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J6_NewCreatureFliesToTheCollection()
+    public void NewCreatureFliesToTheCollection()
     {
         Saved(1);
         ItemInfo.addItem("Koluch_01", OpenStatus.OpenFirst, OpenStatus.OpenFirst, ItemType.Fish);
@@ -96,7 +96,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J7_CollectionUnlocksReachedEntriesAndPaysItsGiftOnce()
+    public void CollectionUnlocksReachedEntriesAndPaysItsGiftOnce()
     {
         Saved(2);
         Saver.newLabelCount = 1;
@@ -116,7 +116,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J8_GiftAfterTheFirstLevelIsGrantedOnceAndKept()
+    public void GiftAfterTheFirstLevelIsGrantedOnceAndKept()
     {
         Saved(1);
         var host = ToMap();
@@ -146,7 +146,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J9_HeartsCountdownAndWholeCooldownsAndTheBoostCooldown()
+    public void HeartsCountdownAndWholeCooldownsAndTheBoostCooldown()
     {
         Saved(5);
         var host = ToMap();
@@ -173,7 +173,7 @@ public class MapTests : World
     }
 
     [Fact]
-    public void J10_DailyComicRateAndOpenAll()
+    public void DailyComicRateAndOpenAll()
     {
         Saved(3);
         Saver.isDailyActive = true;

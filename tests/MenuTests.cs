@@ -8,7 +8,7 @@ using Xunit;
 public class MenuTests : World
 {
     [Fact]
-    public void J1_FreshInstallWipesThenTheMenuOpensAndASecondStartKeepsTheSaves()
+    public void FreshInstallWipesThenTheMenuOpensAndASecondStartKeepsTheSaves()
     {
         PlayerPrefs.SetInt("money", 5);
         var host = new GameHost(DataDir);
@@ -29,7 +29,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J2_CanvasesScoreDeleteSavesDailyAndPlay()
+    public void CanvasesScoreDeleteSavesDailyAndPlay()
     {
         var host = Start();
         host.Run("click CanvasLogo/Settings");
@@ -52,7 +52,7 @@ public class MenuTests : World
     [Theory]
     [InlineData("ru_RU.UTF-8", "Russian")]
     [InlineData("de_DE.UTF-8", "English")]
-    public void J2_DefaultLanguageFollowsTheSystem(string lang, string expected)
+    public void DefaultLanguageFollowsTheSystem(string lang, string expected)
     {
         var old = Environment.GetEnvironmentVariable("LANGUAGE");
         Environment.SetEnvironmentVariable("LANGUAGE", lang);
@@ -66,7 +66,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J3_TogglesSlidersAndLanguage()
+    public void TogglesSlidersAndLanguage()
     {
         var host = Start();
         host.Run("click CanvasLogo/Settings");
@@ -88,7 +88,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J4_ShopTabsBuyUnlockAndUpgradeToMax()
+    public void ShopTabsBuyUnlockAndUpgradeToMax()
     {
         var host = Start();
         host.Run("click CanvasLogo/Shop");
@@ -112,7 +112,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J4_ShopTutorial()
+    public void ShopTutorial()
     {
         Saver.activeMenuCanvas = 666;
         Saver.version = "1.0";
@@ -127,7 +127,7 @@ public class MenuTests : World
     }
 
     [Fact]
-    public void J5_PackAnswersUnpaidAndJ17_TestSuite()
+    public void PackAnswersUnpaidAndTestSuite()
     {
         var host = Start();
         host.Run("click CanvasLogo/Shop");

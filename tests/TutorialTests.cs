@@ -32,7 +32,7 @@ public class TutorialTests : World
     [InlineData(8, "Steroid", 1)]
     [InlineData(12, "Cage", 2)]
     [InlineData(16, "Net", 3)]
-    public void J14_TutorialLevelGivesItsBoostAndTeachesIt(int level, string boost, int index)
+    public void TutorialLevelGivesItsBoostAndTeachesIt(int level, string boost, int index)
     {
         PlayTutorial(level, boost);
         Assert.Equal(4, Saver.getBoostCount(index));
@@ -50,7 +50,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void J14_FirstLevelTapsDynamiteTutorialAndShopTutorialButton()
+    public void FirstLevelTapsDynamiteTutorialAndShopTutorialButton()
     {
         var host = ToLevel(0);
         host.Run("wait 3.2");
@@ -79,7 +79,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void J16_BottleOpensTheCardAtTheFirstOpenedEntry()
+    public void BottleOpensTheCardAtTheFirstOpenedEntry()
     {
         Saved(5);
         var host = Playing(5);
@@ -99,7 +99,7 @@ public class TutorialTests : World
     }
 
     [Fact]
-    public void J18_ExportWritesTheShippedMapData()
+    public void ExportWritesTheShippedMapData()
     {
         var file = Path.Combine(Resources.Folder, "MapData.txt");
         var shipped = File.ReadAllText(file);
