@@ -198,7 +198,7 @@ public class Player : MonoBehaviour {
     /// </summary>
     IEnumerator zaglotStart(Collider2D fish, Transform zaglotPosition = null) {
         isZaglotActiveNow = true;
-        Transform fishTransform = zaglotPosition == null ? fish.transform.GetChild(0).transform : zaglotPosition;
+        Transform fishTransform = zaglotPosition == null ? fish.transform.GetChild(0) : zaglotPosition;
         rigidbody.bodyType = RigidbodyType2D.Static;
         float distRight = Mathf.Abs(leftBorder * 0.7f);
         float distLeft = -distRight;
@@ -346,7 +346,7 @@ public class Player : MonoBehaviour {
     /// </summary>
     private void carryOut(Collider2D fish) {
         fish.gameObject.tag = "GMOver";
-        playerTransform.position = fish.transform.GetChild(0).transform.position;
+        playerTransform.position = fish.transform.GetChild(0).position;
         rigidbody.bodyType = RigidbodyType2D.Kinematic;
         mainCollider.enabled = false;
         StartCoroutine(fishDeleteFollow(fish.gameObject));

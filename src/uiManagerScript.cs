@@ -695,7 +695,7 @@ public class UIManagerScript : MonoBehaviour
 
     private IEnumerator showHeinzTime(Text t, float nowTime, float boostTime)
     {
-        t.GetComponent<Text>().enabled = true;
+        t.enabled = true;
         while (boostTime + nowTime - Time.time > 0)
         {
             string tempStr = Math.Round(boostTime + nowTime - Time.time, 1).ToString();
@@ -709,7 +709,7 @@ public class UIManagerScript : MonoBehaviour
 
     private IEnumerator showBoostTime(Text t, float nowTime, float boostTime, int boost)
     {
-        t.GetComponent<Text>().enabled = true;
+        t.enabled = true;
         while (boostTime + nowTime - Time.time > 0)
         {
             string tempStr = Math.Round(boostTime + nowTime - Time.time, 1).ToString();
