@@ -81,9 +81,9 @@ public class MyAdsManager : MonoBehaviour {
 
     IEnumerator loadChecker() {
         while (true) {
-            bool t = Advertisement.IsReady();
-            if (t != isReady) {
-                isReady = t;
+            bool ready = Advertisement.IsReady();
+            if (ready != isReady) {
+                isReady = ready;
             }
             yield return new WaitForSecondsRealtime(1f / 2);
         }

@@ -525,22 +525,22 @@ public class UIManagerScript : MonoBehaviour
 
     public void musicOn()
     {
-        var t = SoundManager.instance;
+        var soundManager = SoundManager.instance;
         if(!Saver.isMusic)
         {
             if(!Saver.isBoss)
             {
-                if(t.musicSource.clip != t.defoldLevel)
-                    t.playMusic(t.defoldLevel);
+                if(soundManager.musicSource.clip != soundManager.defoldLevel)
+                    soundManager.playMusic(soundManager.defoldLevel);
                 else
-                    t.turnMusic(true);
+                    soundManager.turnMusic(true);
             }
             else
             {
-                if(t.musicSource.clip != t.defoldBoss)
-                    t.playMusic(t.defoldBoss);
+                if(soundManager.musicSource.clip != soundManager.defoldBoss)
+                    soundManager.playMusic(soundManager.defoldBoss);
                 else
-                    t.turnMusic(true);
+                    soundManager.turnMusic(true);
             }
         }
     }
@@ -1127,11 +1127,11 @@ public class UIManagerScript : MonoBehaviour
         moneyAtLevel += 30;
         Saver.score += 30;
     moneyAtLevelText.text = moneyAtLevel.ToString();
-        var t = ItemInfo.findLastMap(OpenStatus.Close, ItemType.Fish);
-        if(t != null)
+        var item = ItemInfo.findLastMap(OpenStatus.Close, ItemType.Fish);
+        if(item != null)
         {
-            t.mapStatus = OpenStatus.OpenFirst;
-            Debug.Log("open to main: " + t.id);
+            item.mapStatus = OpenStatus.OpenFirst;
+            Debug.Log("open to main: " + item.id);
             ItemInfo.save();
         }
         Saver.repeatedDie = 0;
@@ -1456,9 +1456,9 @@ public class UIManagerScript : MonoBehaviour
     }
     public void swapSettingState(int i)
     {
-        var t = !Saver.getSettings(i);
-        Saver.setSettings(i,  t);
-        offImges[i].SetActive(t);
+        var value = !Saver.getSettings(i);
+        Saver.setSettings(i,  value);
+        offImges[i].SetActive(value);
             SoundManager.instance.PlaySingle(SoundManager.instance.clips.turnSettings);
     }
     public void swapPopup()
