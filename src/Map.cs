@@ -243,8 +243,8 @@ public class Map : MonoBehaviour
                 currentButton.onClick.AddListener(() => {
                     // The child 3 sprite is read at click time, after createFishes may have
                     // assigned it; an empty slot records nothing.
-                    Image tmpImage = currentButton.gameObject.transform.GetChild(3).gameObject.GetComponent<Image>();
-                    string imageName = tmpImage.sprite == null ? string.Empty : tmpImage.sprite.name;
+                    Image fishImage = currentButton.gameObject.transform.GetChild(3).gameObject.GetComponent<Image>();
+                    string imageName = fishImage.sprite == null ? string.Empty : fishImage.sprite.name;
                     if (imageName != string.Empty)
                     {
                         ItemInfo.addItem(imageName, OpenStatus.OpenFirst, OpenStatus.Close, ItemType.Fish);

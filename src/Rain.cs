@@ -63,16 +63,16 @@ public class Rain : MonoBehaviour
             addCloneInQueue(1);
         }
 
-        GameObject tmp = q.Dequeue();
-        tmp.SetActive(true);
+        GameObject voidObj = q.Dequeue();
+        voidObj.SetActive(true);
 
         Vector3 v = sourceTransform.position;
         v.x = Random.Range(-rightBorder, rightBorder);
-        tmp.transform.position = v;
+        voidObj.transform.position = v;
 
-        tmp.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        voidObj.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
-        StartCoroutine(stopAtDist(tmp.transform));
+        StartCoroutine(stopAtDist(voidObj.transform));
     }
 
     private IEnumerator stopAtDist(Transform obj)

@@ -138,18 +138,18 @@ public class VoidGenerator : MonoBehaviour
                 addCloneInQueue(1);
             }
 
-            GameObject tmp = q.Dequeue();
+            GameObject voidObj = q.Dequeue();
 
-            tmp.transform.position = sourceTransform.position;
-            tmp.transform.rotation = Quaternion.Euler(new Vector3(
+            voidObj.transform.position = sourceTransform.position;
+            voidObj.transform.rotation = Quaternion.Euler(new Vector3(
                 0,
                 0,
                 isGenerationOutside ? Vector2.Angle(dir, new Vector2(0, 1)) : Random.Range(0, 90)
             ));
-            tmp.GetComponent<Rigidbody2D>().velocity = dir.normalized * speed;
-            tmp.gameObject.GetComponent<CircleCollider2D>().enabled = true;
+            voidObj.GetComponent<Rigidbody2D>().velocity = dir.normalized * speed;
+            voidObj.gameObject.GetComponent<CircleCollider2D>().enabled = true;
 
-            StartCoroutine(stopAtDist(tmp.transform));
+            StartCoroutine(stopAtDist(voidObj.transform));
         }
     }
 }
