@@ -147,7 +147,7 @@ public class VoidGenerator : MonoBehaviour
                 isGenerationOutside ? Vector2.Angle(dir, new Vector2(0, 1)) : Random.Range(0, 90)
             ));
             voidObj.GetComponent<Rigidbody2D>().velocity = dir.normalized * speed;
-            voidObj.gameObject.GetComponent<CircleCollider2D>().enabled = true;
+            voidObj.GetComponent<CircleCollider2D>().enabled = true;
 
             StartCoroutine(stopAtDist(voidObj.transform));
         }
