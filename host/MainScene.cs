@@ -256,7 +256,7 @@ public static class MainScene
     /// <summary>The worm: Player, body capsule, a larger near-miss trigger, effects in Player.Effect order and the cage.</summary>
     static GameObject WormPrefab()
     {
-        var w = Ui.Thing("Worm", null, 0, 7);
+        var w = Ui.Thing("Worm", null, 0, -7);
         w.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
         var body = w.Add<Rigidbody2D>();
         body.drag = 1.5f;

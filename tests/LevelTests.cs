@@ -33,6 +33,7 @@ public class LevelTests : World
         var host = ToLevel(5);
         Assert.NotNull(At("Canvas/StartPanel/BoostImage"));
         Assert.True(At("Cord/LastJoint").transform.position.y < At("Cord").transform.position.y - 5);
+        Assert.True(At("Cord/NewPlayer").transform.position.y < At("Cord/LastJoint").transform.position.y);
         float fill = At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount;
         host.Run("wait 1");
         Assert.Equal(fill, At("Canvas/Panel/TimerBar").GetComponent<Image>().fillAmount);
